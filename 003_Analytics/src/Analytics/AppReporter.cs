@@ -1,0 +1,262 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.IO;
+
+
+namespace Analytics
+{
+    class AppReporter
+    {
+        static AppReporter s_instance = new AppReporter();
+        
+        const string C_AD_CAMPAIGN_COMPLETED_UPLOAD_URL = "https://data.analytics.example/aar.do";
+
+        
+        string m_platform;
+        
+        TimeSpan m_minimumPostInterval;
+        
+        //sending data in progress
+        //We want to ensure that we don't end up pushing the same data twice.
+        DateTime m_nextPostTime;
+
+
+        IEnumerable<string> completedAdCampaignKeys;
+
+        private AppReporter()
+        {
+          
+            m_platform = "https://data.analytics.example/aar.do";
+
+            // Three minutes: hours 0, minutes 3, seconds 0.
+            m_minimumPostInterval = new TimeSpan(0, 0, 3, 0);
+            m_nextPostTime = DateTime.MinValue;
+            
+
+            Logger.Log("AdCampaignReporter is available and will upload to: " + m_platform);
+        }
+
+        public static AppReporter Instance
+        {
+            get
+            {
+                // s_instance is created eagerly, so this branch runs only if the field has been
+                // cleared elsewhere.
+                if (s_instance == null)
+                {
+                    s_instance = new AppReporter();
+                }
+                return s_instance;
+            }
+        }
+
+
+
+
+        public void SetUploadUrl(string url)
+        {
+            m_platform = url;
+            Logger.Log("Upload URL set to: " + m_platform);
+        }
+
+        public void ResetUploadUrl()
+        {
+            m_platform = "http://data.analytics.example/aar.do";
+            Logger.Log("Upload URL set to: " + m_platform);
+        }
+        
+        public void ReportWithDelay()
+        {
+            if (Config.AdCampaignRetryTimer > 0)
+            {
+                Logger.Log("Ad Campaign Reporter is resuming. Waiting for: " + Config.AdCampaignRetryTimer);
+                // AdCampaignRetryTimer is in seconds; a value of 30 blocks the calling thread for
+                // 30000 ms before posting.
+                Thread.Sleep(Config.AdCampaignRetryTimer * 1000);
+            }
+
+            SendReport();
+        }
+
+        public void SendReport()
+        {
+            Logger.Log("AdCampaign: beginning post");
+
+            lock (this)
+            {
+                // m_nextPostTime is MinValue when no post is outstanding, so a new post starts at
+                // once; otherwise another one only starts after more than three minutes have
+                // passed since the last post began, even if no response has arrived.
+                if (m_nextPostTime == DateTime.MinValue || DateTime.Now.Subtract(m_nextPostTime) > m_minimumPostInterval)
+                {
+                    try{
+                        var adCampaignsFromStorage = FetchAdCampaignsFromStorage();
+                        Session lastSegment = null;
+
+                        if (adCampaignsFromStorage != null && adCampaignsFromStorage.Count > 0) {
+                            Logger.Log("fetched valid ad campaign, will send to the server now " + adCampaignsFromStorage.Count);
+                            // Only set when sessions were fetched; if none were, the keys from an
+                            // earlier report are left in place.
+                            completedAdCampaignKeys = from ac in adCampaignsFromStorage select ac.Id;
+                            lastSegment = adCampaignsFromStorage[adCampaignsFromStorage.Count - 1];
+                            Logger.Log("AC fetched is from this session?" + lastSegment.Id);
+                        } else if (SessionTracker.Instance == null || SessionTracker.Instance.CurrentSession == null) {
+                            Logger.Log("No AC from storage");
+                        } else {
+                            Logger.Log("No AC from storage, using current session");
+                        }
+                        
+                        var adSegment = lastSegment;
+                        DateTime timestamp;
+
+
+                        // When there is no stored session, or the current session is the active
+                        // one, the report is stamped with the current session's start time; in
+                        // both cases SessionTracker.Instance.CurrentSession must be non-null or
+                        // the exception handler below catches the failure.
+                        if (adSegment == null || SessionTracker.Instance.CurrentSession.Id.Equals(Config.ActiveSessionId))
+                        {
+                            timestamp = SessionTracker.Instance.CurrentSession.StartTime;
+                        }
+                        else
+                        {
+                            timestamp =  adSegment.StartTime;
+                        }
+
+                        String version;
+                        if (adSegment == null)
+                        {
+                            version = SessionTracker.Instance.CurrentSession.AppVersion;
+                        }
+                        else
+                        {
+                            version = adSegment.AppVersion;
+                        }
+                        
+
+                        var chargePoints = GenerateAdCampaignChargePoints();
+                        var adCampaignData = new AnalyticsReport(Config.ApiKey, version, timestamp, chargePoints, adCampaignsFromStorage);
+                        var webSmartBinary = new HttpUploader();
+                        // The report is serialized fully into memory first, so its length can be
+                        // logged and the bytes posted in one call.
+                        var outputStream = new MemoryStream();
+                        adCampaignData.ReportSession(new PayloadWriter(outputStream));
+
+                        Logger.Log("AdCampaignReporter: posting " + m_platform + "\n" +
+                            "\tAdCampaign record " + outputStream.Length + " bytes\n" +
+                            "\tChargePoints " + (completedAdCampaignKeys == null ? "" : string.Join(", ", completedAdCampaignKeys.ToArray())));
+
+                        // Recording the post time before posting makes concurrent or repeated
+                        // calls skip until the response handler clears it or the interval expires.
+                        // Setting it after Post would leave a window for the same sessions to be
+                        // sent twice.
+                        m_nextPostTime = DateTime.Now;
+                        
+                        webSmartBinary.Post(new Uri(m_platform, UriKind.Absolute), outputStream.ToArray(), HandleResponse);
+                        
+                        Logger.Log("AdCampaign Data sent");
+                            
+                    }
+                    catch (Exception ex)
+                    {
+                        // Any failure while building or posting is only logged; the post time is
+                        // left as it was, so a new attempt after a failure here may wait up to the
+                        // interval.
+                        Logger.Log(Logger.LogLevel.Error, "AdCampaign: exception preparing data to flush" + ex.StackTrace);
+                    }
+                }
+                else
+                {
+                    Logger.Log("AdCampaign: a post is already in progress, skipping");
+                }
+            }
+        }
+
+        private List<Session> FetchAdCampaignsFromStorage()
+        {
+            List<Session> adCampaignSegments = TalvivikAnalytics.LoadAllSessions();
+
+            //put only completed segments into the return value
+            if (adCampaignSegments != null && adCampaignSegments.Count > 0 &&
+                !String.IsNullOrEmpty(Config.ActiveSessionId))
+            {
+                // The active session is still being written, so it is left out and stays in
+                // storage until it has finished.
+                adCampaignSegments = adCampaignSegments.Where(seg => !seg.Id.Equals(Config.ActiveSessionId)).ToList();
+            }
+            
+            return adCampaignSegments;
+        }
+
+
+        public void HandleResponse(HttpWebResponse webresponse)
+        {
+            lock (this)
+            {
+                // Clearing the time on any outcome, including a null response, lets the next
+                // SendReport post straight away rather than waiting out the interval.
+                m_nextPostTime = DateTime.MinValue;
+                
+                Logger.Log((webresponse != null)
+                    ? "AdCampaign: post response from server on thread=" + webresponse.StatusCode.ToString()
+                    : "AdCampaign: no response from server");
+
+                // Stored sessions are deleted only on a 200 status; on any other result they stay
+                // in storage and are sent again with the next report.
+                if (webresponse != null && (int)webresponse.StatusCode == 200)
+                {
+                    if (completedAdCampaignKeys != null)
+                    {
+                        Logger.Log("Deleting stored ad campaign...");
+
+                        // completedAdCampaignKeys is a deferred LINQ query over the fetched list,
+                        // so it is evaluated here against the sessions captured when the report
+                        // was built.
+                        foreach (var key in completedAdCampaignKeys)
+                        {
+                            TalvivikAnalytics.DeleteSession(key);
+                        }
+                    }
+                }
+            }
+        }
+
+        private static List<VersionComponent> GenerateAdCampaignChargePoints()
+        {
+            List<VersionComponent> apiTypedSmartPayloads = new List<VersionComponent>();
+            OperatingSystem currentOs = Environment.OSVersion;
+            VersionComponent apiModelAsTyped = DeviceProperties.CreateProperty("os", currentOs.Version);
+            VersionComponent networkType;
+            bool networceTypeAvailable = DeviceProperties.TryGetDeviceProperty("NetworkType", out networkType);
+            VersionComponent cellustarType;
+            bool cellnetworceTypeAvailable = DeviceProperties.TryGetDeviceProperty("CellularNetworkType", out cellustarType);
+            // The network property is built from both lookups whether or not they succeeded,
+            // giving values like "wifi_none" joined with an underscore.
+            VersionComponent apiTypedSmartPayload = DeviceProperties.CreateProperty("network", networkType.Value + "_" + cellustarType.Value);
+
+            apiTypedSmartPayloads.Add(apiModelAsTyped);
+            apiTypedSmartPayloads.Add(apiTypedSmartPayload);
+            
+            return apiTypedSmartPayloads;
+        }
+
+        private static void AddFieldIfAvailable(List<VersionComponent> payloadList, string key)
+        {
+            VersionComponent apiModelAsTyped;
+            if (!DeviceProperties.TryGetDeviceProperty(key, out apiModelAsTyped))
+                return;
+            payloadList.Add(apiModelAsTyped);
+        }
+
+        private static void AddUserFieldIfAvailable(List<VersionComponent> payloadList, string key)
+        {
+            VersionComponent apiModelAsTyped;
+            if (!DeviceProperties.TryGetUserProperty(key, out apiModelAsTyped))
+                return;
+            payloadList.Add(apiModelAsTyped);
+        }
+    }
+}
