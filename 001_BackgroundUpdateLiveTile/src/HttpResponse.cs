@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PhoneClassLibrary1;
 
 namespace BackgroundUpdateLiveTile
 {

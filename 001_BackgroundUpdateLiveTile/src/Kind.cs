@@ -1,9 +1,4 @@
-using System.Windows;
-using Windows.System;
-using Microsoft.Phone.Tasks;
-using System.Windows.Controls;
 using System.Net.Http;
-using System.Runtime.InteropServices.WindowsRuntime;
 
 
 namespace BackgroundUpdateLiveTile

@@ -1,6 +1,3 @@
-using System.Windows.Controls;
-using System.Windows;
-using System.Runtime.InteropServices.WindowsRuntime;
 using System.IO;
 
 namespace BackgroundUpdateLiveTile
