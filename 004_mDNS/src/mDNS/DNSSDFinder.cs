@@ -10,10 +10,10 @@ namespace mDNS
 {
     public class DNSSDFinder
     {
-        static readonly string multicastIP = SL2RT.StringX._(new ushort[] { 50, 22, 52, 46, 52, 174, 48, 46, 166, 53, 49 });
-        const int multicastPort = 5353;
-        const int unicastPort = 5354;
-        const int MaxResultSize = 8000;
+        internal static readonly string multicastIP = SL2RT.StringX._(new ushort[] { 50, 22, 52, 46, 52, 174, 48, 46, 166, 53, 49 });
+        internal const int multicastPort = 5353;
+        internal const int unicastPort = 5354;
+        internal const int MaxResultSize = 8000;
 
         public void FindAsync(List<string> listWhatToFind, int seconds, Action<Answer, Answer> FoundCallback)
         {
