@@ -1,11 +1,12 @@
 using Microsoft.Phone.Controls;
 using SL2RT;
+using HttpHelperLib;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 
 namespace TubecastUI {
-	public partial class LogoTubecast: myUserControl {
+	public partial class LogoTubecast: MediaPlayer.myUserControl {
 		public LogoTubecast(bool bCache): base() { }
 
 		public LogoTubecast(): base() {
@@ -66,7 +67,7 @@ namespace TubecastUI {
 			if (pathBack.MyData == null) {
 				// The back arrow's path data is loaded only once and kept across orientation
 				// changes.
-				pathBack.MyData = (string)Application.Current.Resources[StringX._("LKgoFácùk")];
+				pathBack.MyData = (string)Application.Current.Resources[StringX._(new ushort[] { 76, 75, 103, 111, 70, 225, 99, 249, 107 })];
 			}
 			if (bIsLandscape == false) {
 				// Portrait
@@ -76,7 +77,7 @@ namespace TubecastUI {
 				this.pathBack.Margin = new Thickness(0);
 
 				this.pathLogo.Margin = new Thickness(12, 0, 0, 0);
-				this.pathLogo.MyData = (string)Application.Current.Resources[StringX._("LKgoPùbëastù¢")];
+				this.pathLogo.MyData = (string)Application.Current.Resources[StringX._(new ushort[] { 76, 75, 103, 111, 80, 249, 98, 235, 97, 115, 116, 249, 162 })];
 				this.pathLogo.MaxHeight = 30;
 				// Clears the width cap left by landscape; the height is capped instead.
 				this.pathLogo.MaxWidth = Double.PositiveInfinity;
@@ -84,7 +85,7 @@ namespace TubecastUI {
 				// ajust the size of control
 				this.MinWidth = 0;
 				// The same resource value bounds height in portrait and width in landscape.
-				this.MinHeight = (double)Application.Current.Resources[StringX._("LKgoPùbëastùMƒkNâEåMgƒhEë")];
+				this.MinHeight = (double)Application.Current.Resources[StringX._(new ushort[] { 76, 75, 103, 111, 80, 249, 98, 235, 97, 115, 116, 249, 77, 402, 107, 78, 226, 69, 229, 77, 103, 402, 104, 69, 235 })];
 
 				this.ctlMemoryStats.Visibility = Visibility.Visible;
 
@@ -109,13 +110,13 @@ namespace TubecastUI {
 				this.pathBack.Margin = new Thickness(0, 0, 0, 12);
 
 				this.pathLogo.Margin = new Thickness(0);
-				this.pathLogo.MyData = (string)Application.Current.Resources[StringX._("LKgoPùbëastùPgrtiGal")];
+				this.pathLogo.MyData = (string)Application.Current.Resources[StringX._(new ushort[] { 76, 75, 103, 111, 80, 249, 98, 235, 97, 115, 116, 249, 80, 103, 114, 116, 105, 71, 97, 108 })];
 				// Clears the portrait height cap so the logo is bounded by width only.
 				this.pathLogo.MaxHeight = Double.PositiveInfinity;
 				this.pathLogo.MaxWidth = 36;
 
 				// ajust the size of control
-				this.MinWidth = (double)Application.Current.Resources[StringX._("LKgoPùbëastùMƒkNâEåMgƒhEë")];
+				this.MinWidth = (double)Application.Current.Resources[StringX._(new ushort[] { 76, 75, 103, 111, 80, 249, 98, 235, 97, 115, 116, 249, 77, 402, 107, 78, 226, 69, 229, 77, 103, 402, 104, 69, 235 })];
 				this.MinHeight = 0;
 
 				this.ctlMemoryStats.Visibility = Visibility.Collapsed;

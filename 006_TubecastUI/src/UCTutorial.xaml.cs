@@ -8,7 +8,6 @@ using Microsoft.Phone.Controls;
 using MediaPlayer;
 using TubeCastCore;
 using HttpHelperLib;
-using MediaElementExtensions;
 using System.Runtime.Serialization.Json;
 using Microsoft.Phone.BackgroundAudio;
 using Google.Apis.Services;
@@ -49,9 +48,9 @@ namespace TubecastUI
             myPopup.CloseOpenedPopups(null, null);
             // A fresh key on each tap, and the same key is then passed to NavigateToYoutube.
             String sTombStone = Guid.NewGuid().ToString();
-            TombstoneState.AddTombstoneObject(null, sTombStone + "QrrañtOöjecr", Settings.IDVIDEO_TUTORIAL, false, true);
+            TombstoneState.AddTombstoneObject(null, sTombStone + SL2RT.StringX._(new ushort[] { 67, 81, 114, 114, 97, 238, 116, 79, 246, 106, 101, 99, 114 }), Settings.IDVIDEO_TUTORIAL, false, true);
             YoutubeHelper helper = new YoutubeHelper();
-            helper.NavigateToYoutube(Extended.Page(this), Kind.tt, sTombStone);
+            helper.NavigateToYoutube(Extended.Page(this), Kind.Video, sTombStone);
         }
 
      }

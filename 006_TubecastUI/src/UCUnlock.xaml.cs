@@ -6,6 +6,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Microsoft.Phone.Controls;
 using MediaPlayer;
+using HttpHelperLib;
 using System.Runtime.Serialization.Json;
 using Microsoft.Phone.BackgroundAudio;
 

@@ -8,10 +8,8 @@ using Google.Apis.YouTube.v3;
 using HttpHelperLib;
 using TubeCastCore;
 using TubecastUI.Strings;
-using Google.Apis.Auth.OAuth2;
 using System.Windows.Media;
 using Microsoft.Phone.Tasks;
-using BackgroundUpdateLiveTile;
 using System.IO.IsolatedStorage;
 using System.Xml.Serialization;
 using System.Threading;
@@ -19,7 +17,7 @@ using Microsoft.Phone.Shell;
 using System.Windows.Threading;
 namespace TubecastUI
 {
-    public partial class VideoStats : myUserControl
+    public partial class VideoStats : MediaPlayer.myUserControl
     {
         YoutubeHelper _YoutubeHelper =null;
         public string IDVideo { get; set; }
@@ -45,6 +43,7 @@ namespace TubecastUI
         public VideoStats()
         {
             InitializeComponent();
+            this.btnChannel.Click += vBtnChannel_Click;
             this.btnSubscribe.IsEnabled = false;
             this.ctlVoteUp.IsEnabled = false;
             this.ctlVoteDown.IsEnabled = false;

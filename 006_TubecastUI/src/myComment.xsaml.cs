@@ -10,10 +10,11 @@ using System.ComponentModel;
 using TubeCastCore;
 using System.Threading;
 using TubecastUI.Strings;
+using HttpHelperLib;
 
 namespace TubecastUI
 {
-    public partial class myComment : myUserControl
+    public partial class myComment : MediaPlayer.myUserControl
     {
         private TubeCastCore.YoutubeHelper m_YoutubeHelper;
         private Uri m_UriPage;

@@ -499,7 +499,7 @@ namespace TubecastUI
                 return;
             }
             if (iLoop < iMaxRetry)
-                TaskEx.Delay(iIntervalInMs).
+                Task.Delay(iIntervalInMs).
                     ContinueWith(delegate (Task res)
                     {
                         // The delay continuation may run off the UI thread, so the retry is
@@ -705,7 +705,7 @@ namespace TubecastUI
                 if (vmyMediaElement != null)
                     if (!vmyMediaElement.IsPIP)
                     {
-                        if ((CLastKnowValues.State == CurrentTransportState.Playing) || (CLastKnowValues.State == CurrentTransportState.Paused))
+                        if ((CLastKnowValues.State == CurrentTransportState.PLAYING) || (CLastKnowValues.State == CurrentTransportState.PAUSED_PLAYBACK))
                             vmyMediaElement.Visibility = Visibility.Collapsed;
                         vmyMediaElement.IsPIP = true;
                     }
@@ -1075,7 +1075,7 @@ namespace TubecastUI
         /// </summary>
         private void mListboxBinding_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            TaskEx.Delay(1).
+            Task.Delay(1).
                 ContinueWith(delegate (Task a)
                 {
                     Dispatcher.BeginInvoke(() =>

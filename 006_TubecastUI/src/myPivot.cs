@@ -1,0 +1,11 @@
+using Microsoft.Phone.Controls;
+
+namespace TubecastUI
+{
+    /// <summary>
+    /// The app's Pivot; myPhoneApplicationPage keeps it in step with a list.
+    /// </summary>
+    public class myPivot : Pivot
+    {
+    }
+}
