@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
 
-using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 
 namespace Analytics
 {
@@ -48,13 +43,13 @@ namespace Analytics
 			// Built before Properties is assigned; BuildReportId ignores its argument and reads
 			// DeviceProperties directly.
 			DrariVo = BuildReportId(properties);
-			InitialTimeStamp = Config.FirstLaunchTime;
+			InitialTimeStamp = Config.FirstSessionStart;
 			// The session time is taken from the last session in the list, not the earliest; with
 			// a null or empty list the caller's sessionStart is used instead.
 			SessionTimeStamp = ((sessions == null || sessions.Count <= 0) ? sessionStart : sessions[sessions.Count - 1].StartTime);
 			Properties = properties;
 			Sessions = sessions;
-			// Config.FirstLaunchTime of DateTime.MinValue means no first launch was recorded, so
+			// Config.FirstSessionStart of DateTime.MinValue means no first launch was recorded, so
 			// the first-launch time falls back to this report's session time.
 			if (InitialTimeStamp == System.DateTime.MinValue)
 			{

@@ -117,7 +117,7 @@ namespace Analytics
                         // one, the report is stamped with the current session's start time; in
                         // both cases SessionTracker.Instance.CurrentSession must be non-null or
                         // the exception handler below catches the failure.
-                        if (adSegment == null || SessionTracker.Instance.CurrentSession.Id.Equals(Config.ActiveSessionId))
+                        if (adSegment == null || SessionTracker.Instance.CurrentSession.Id.Equals(Config.CurrentSessionId))
                         {
                             timestamp = SessionTracker.Instance.CurrentSession.StartTime;
                         }
@@ -181,11 +181,11 @@ namespace Analytics
 
             //put only completed segments into the return value
             if (adCampaignSegments != null && adCampaignSegments.Count > 0 &&
-                !String.IsNullOrEmpty(Config.ActiveSessionId))
+                !String.IsNullOrEmpty(Config.CurrentSessionId))
             {
                 // The active session is still being written, so it is left out and stays in
                 // storage until it has finished.
-                adCampaignSegments = adCampaignSegments.Where(seg => !seg.Id.Equals(Config.ActiveSessionId)).ToList();
+                adCampaignSegments = adCampaignSegments.Where(seg => !seg.Id.Equals(Config.CurrentSessionId)).ToList();
             }
             
             return adCampaignSegments;
