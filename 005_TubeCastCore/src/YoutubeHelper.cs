@@ -4,8 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-using HttpHelperLib;
-
 using Newtonsoft.Json;
 
 using Google.Apis.Services;
@@ -21,7 +19,6 @@ using System.Net.Http.Headers;
 using ApplicationContext = Google.ApplicationContext;
 using ICSharpCode.SharpZipLib.GZip;
 using Google.Apis.Logging;
-using Windows.Storage;
 
 namespace TubeCastCore
 {
@@ -97,8 +94,9 @@ namespace TubeCastCore
 
             protected override bool TryComputeLength(out long length)
             {
-                length = m_stream.Length;
-                return (true);
+                // The unpacked length is known only once the stream has been read.
+                length = 0;
+                return (false);
             }
 
             /// <summary>
@@ -218,6 +216,161 @@ namespace TubeCastCore
         /// </summary>
         public static readonly string CST_PART_RATE_DEFAULT = SL2RT.StringX._(new ushort[0]);
 
+        /// <summary>
+        /// Address of the YouTube Data API; null keeps the client library's own address.
+        /// </summary>
+        public static string ApiBaseUri = null;
+
+        private readonly object m_ServiceSync = new object();
+        // API client of this helper, created on first use and released by Dispose.
+        private YouTubeService m_Service;
+
+        private YouTubeService Service
+        {
+            get
+            {
+                lock (m_ServiceSync)
+                {
+                    if (m_Service == null)
+                    {
+                        m_Service = new YouTubeService(new BaseClientService.Initializer()
+                        {
+                            HttpClientFactory = new MyGZIPHttpClientFactory(),
+                            HttpClientInitializer = new OAuthTokenHelper.BearerTokenInitializer(),
+                            BaseUri = ApiBaseUri
+                        });
+                    }
+                    return m_Service;
+                }
+            }
+        }
+
+        #region Signed-in user's actions
+
+        /// <summary>
+        /// The signed-in user's rating of a video, or null when it cannot be read.
+        /// </summary>
+        public VideoRating GetRateOneVideo(string pIdVideo)
+        {
+            try
+            {
+                VideoGetRatingResponse response = Service.Videos.GetRating(pIdVideo).Execute();
+                return response.Items == null ? null : response.Items.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Sends the signed-in user's rating of a video (None clears it); false when it failed.
+        /// </summary>
+        public bool RateOneVideo(string pIdVideo, VideosResource.RateRequest.RatingEnum pRating)
+        {
+            try
+            {
+                Service.Videos.Rate(pIdVideo, pRating).Execute();
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Subscribes the signed-in user to a channel; the new subscription, or null when it failed.
+        /// </summary>
+        public Subscription SubscribeToChannel(string pChannelId)
+        {
+            try
+            {
+                Subscription subscription = new Subscription()
+                {
+                    Snippet = new SubscriptionSnippet()
+                    {
+                        ResourceId = new ResourceId() { Kind = "youtube#channel", ChannelId = pChannelId }
+                    }
+                };
+                return Service.Subscriptions.Insert(subscription, "snippet").Execute();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Deletes one of the signed-in user's subscriptions; false when it failed or was cancelled.
+        /// </summary>
+        public bool UnsubscribeToChannel(string pSubscriptionId, CancellationToken? pCancel)
+        {
+            try
+            {
+                Service.Subscriptions.Delete(pSubscriptionId).ExecuteAsync(pCancel ?? CancellationToken.None).Wait();
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Deletes one of the signed-in user's comments by its feed id URL (Comment.IdURL); false
+        /// when it failed.
+        /// </summary>
+        public bool CommentDelete(string pUrlComment)
+        {
+            try
+            {
+                using (HttpResponseMessage response = Service.HttpClient.DeleteAsync(pUrlComment).Result)
+                {
+                    return response.IsSuccessStatusCode;
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The signed-in user's own channel, or null when it cannot be read.
+        /// </summary>
+        public Channel GetMyChannel()
+        {
+            try
+            {
+                ChannelsResource.ListRequest request = Service.Channels.List(CST_PART_CHANNEL_MINIMAL);
+                request.Mine = true;
+                ChannelListResponse response = request.Execute();
+                return response.Items == null ? null : response.Items.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Releases the API client and its HTTP connections.
+        /// </summary>
+        public void Dispose()
+        {
+            lock (m_ServiceSync)
+            {
+                if (m_Service != null)
+                {
+                    m_Service.Dispose();
+                    m_Service = null;
+                }
+            }
+        }
+
+        #endregion
+
 
         /// <summary>
         /// Compare deux activités YouTube récupérées (uniqueness criteria)
@@ -259,6 +412,19 @@ namespace TubeCastCore
                 // keeps each of them distinct.
                 return obj.GetHashCode();
             }
+        }
+    }
+
+    /// <summary>
+    /// Reads a VideoRating's text ("like", "dislike", "none") as the rating to send; any other
+    /// text counts as no rating.
+    /// </summary>
+    public static class VideoRatingExtension
+    {
+        public static VideosResource.RateRequest.RatingEnum GetRating(this VideoRating pVideoRating)
+        {
+            VideosResource.RateRequest.RatingEnum rating;
+            return Enum.TryParse(pVideoRating.Rating, true, out rating) ? rating : VideosResource.RateRequest.RatingEnum.None;
         }
     }
 
