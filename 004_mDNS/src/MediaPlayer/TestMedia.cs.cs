@@ -20,6 +20,7 @@ using Microsoft.Phone.Shell;
 using Microsoft.Phone.Info;
 using HttpHelperLib;
 using PhoneClassLibrary1;
+using MediaPlayer.Annotations;
 
 namespace MediaPlayer
 {
@@ -285,8 +286,7 @@ namespace MediaPlayer
         /// The change callback registered here only casts the sender. Setting this property updates
         /// the stored value but does nothing visible through this handler.
         /// </summary>
-        public static readonly DependencyProperty ImageUriBackgroundProperty =
-            DependencyProperty.Register("ImageUriBackground", typeof(string), typeof(myMediaElement), new PropertyMetadata(OnImageUriBackgroundChange));
+        public static readonly DependencyProperty ImageUriBackgroundProperty;
         public string ImageUriBackground { 
 
             get { return (string)GetValue(ImageUriBackgroundProperty); }
@@ -300,96 +300,79 @@ namespace MediaPlayer
             var ctl = (myMediaElement)d;
         }
         /// <summary>
-        /// The stream source properties have no metadata and no change callback. Assigning a URL
-        /// here does not start or switch playback by itself; some other code path has to read the
-        /// value.
+        /// Each stream source but StreamSourceMUXAudio runs OnStreamChange, which rebuilds the
+        /// quality list; assigning a URL does not start playback by itself.
         /// </summary>
-        public static readonly DependencyProperty StreamSourceLQProperty =
-            DependencyProperty.Register("StreamSourceLQ", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourceLQProperty;
         public string StreamSourceLQ
         {
             get { return (string)GetValue(StreamSourceLQProperty); }
             set { SetValue(StreamSourceLQProperty, value); }
         }
-        public static readonly DependencyProperty StreamSourceSQProperty =
-            DependencyProperty.Register("StreamSourceSQ", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourceSQProperty;
         public string StreamSourceSQ
         {
             get { return (string)GetValue(StreamSourceSQProperty); }
             set { SetValue(StreamSourceSQProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourceHQProperty =
-            DependencyProperty.Register("StreamSourceHQ", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourceHQProperty;
         public string StreamSourceHQ
         {
             get { return (string)GetValue(StreamSourceHQProperty); }
             set { SetValue(StreamSourceHQProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourceSDProperty =
-            DependencyProperty.Register("StreamSourceSD", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourceSDProperty;
         public string StreamSourceSD
         {
             get { return (string)GetValue(StreamSourceSDProperty); }
             set { SetValue(StreamSourceSDProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourceHDProperty =
-            DependencyProperty.Register("StreamSourceHD", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourceHDProperty;
         public string StreamSourceHD
         {
             get { return (string)GetValue(StreamSourceHDProperty); }
             set { SetValue(StreamSourceHDProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourceMUXAudioProperty =
-            DependencyProperty.Register("StreamSourceMUXAudio", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourceMUXAudioProperty;
         public string StreamSourceMUXAudio
         {
             get { return (string)GetValue(StreamSourceMUXAudioProperty); }
             set { SetValue(StreamSourceMUXAudioProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourceFullHDProperty =
-            DependencyProperty.Register("StreamSourceFullHD", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourceFullHDProperty;
         public string StreamSourceFullHD
         {
             get { return (string)GetValue(StreamSourceFullHDProperty); }
             set { SetValue(StreamSourceFullHDProperty, value); }
         }
 
-        /// <summary>
-        /// The registered name "StreamSourceHD_60FPS" differs from the field name
-        /// StreamSourceHD60FPSProperty. XAML bindings must use the registered name that carries the
-        /// underscore.
-        /// </summary>
-        public static readonly DependencyProperty StreamSourceHD60FPSProperty =
-            DependencyProperty.Register("StreamSourceHD_60FPS", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourceHD60FPSProperty;
         public string StreamSourceHD_60FPS
         {
             get { return (string)GetValue(StreamSourceHD60FPSProperty); }
             set { SetValue(StreamSourceHD60FPSProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourceFullHD60FPSProperty =
-            DependencyProperty.Register("StreamSourceFullHD_60FPS", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourceFullHD60FPSProperty;
         public string StreamSourceFullHD_60FPS
         {
             get { return (string)GetValue(StreamSourceFullHD60FPSProperty); }
             set { SetValue(StreamSourceFullHD60FPSProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourceQHD60FPSProperty =
-            DependencyProperty.Register("StreamSourceQHD_60FPS", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourceQHD60FPSProperty;
         public string StreamSourceQHD_60FPS
         {
             get { return (string)GetValue(StreamSourceQHD60FPSProperty); }
             set { SetValue(StreamSourceQHD60FPSProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSource4K60FPSProperty =
-            DependencyProperty.Register("StreamSource4K_60FPS", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSource4K60FPSProperty;
         public string StreamSource4K_60FPS
         {
             get { return (string)GetValue(StreamSource4K60FPSProperty); }
@@ -401,78 +384,68 @@ namespace MediaPlayer
         /// FullHD_60FPS, QHD_60FPS and 4K_60FPS following the same underscore naming. Adding a
         /// quality means adding a matching stream property, preloaded property and audio property.
         /// </summary>
-        public static readonly DependencyProperty StreamSourcePreloadedLQProperty =
-            DependencyProperty.Register("StreamSourcePreloadedLQ", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedLQProperty;
         public string StreamSourcePreloadedLQ
         {
             get { return (string)GetValue(StreamSourcePreloadedLQProperty); }
             set { SetValue(StreamSourcePreloadedLQProperty, value); }
         }
-        public static readonly DependencyProperty StreamSourcePreloadedSQProperty =
-            DependencyProperty.Register("StreamSourcePreloadedSQ", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedSQProperty;
         public string StreamSourcePreloadedSQ
         {
             get { return (string)GetValue(StreamSourcePreloadedSQProperty); }
             set { SetValue(StreamSourcePreloadedSQProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourcePreloadedHQProperty =
-            DependencyProperty.Register("StreamSourcePreloadedHQ", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedHQProperty;
         public string StreamSourcePreloadedHQ
         {
             get { return (string)GetValue(StreamSourcePreloadedHQProperty); }
             set { SetValue(StreamSourcePreloadedHQProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourcePreloadedSDProperty =
-            DependencyProperty.Register("StreamSourcePreloadedSD", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedSDProperty;
         public string StreamSourcePreloadedSD
         {
             get { return (string)GetValue(StreamSourcePreloadedSDProperty); }
             set { SetValue(StreamSourcePreloadedSDProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourcePreloadedHDProperty =
-            DependencyProperty.Register("StreamSourcePreloadedHD", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedHDProperty;
         public string StreamSourcePreloadedHD
         {
             get { return (string)GetValue(StreamSourcePreloadedHDProperty); }
             set { SetValue(StreamSourcePreloadedHDProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourcePreloadedFullHDProperty =
-            DependencyProperty.Register("StreamSourcePreloadedFullHD", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedFullHDProperty;
         public string StreamSourcePreloadedFullHD
         {
             get { return (string)GetValue(StreamSourcePreloadedFullHDProperty); }
             set { SetValue(StreamSourcePreloadedFullHDProperty, value); }
         }
-        public static readonly DependencyProperty StreamSourcePreloadedHD60FPSProperty =
-            DependencyProperty.Register("StreamSourcePreloadedHD_60FPS", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedHD60FPSProperty;
         public string StreamSourcePreloadedHD_60FPS
         {
             get { return (string)GetValue(StreamSourcePreloadedHD60FPSProperty); }
             set { SetValue(StreamSourcePreloadedHD60FPSProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourcePreloadedFullHD60FPSProperty =
-            DependencyProperty.Register("StreamSourcePreloadedFullHD_60FPS", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedFullHD60FPSProperty;
         public string StreamSourcePreloadedFullHD_60FPS
         {
             get { return (string)GetValue(StreamSourcePreloadedFullHD60FPSProperty); }
             set { SetValue(StreamSourcePreloadedFullHD60FPSProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourcePreloadedQHD60FPSProperty =
-            DependencyProperty.Register("StreamSourcePreloadedQHD_60FPS", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedQHD60FPSProperty;
         public string StreamSourcePreloadedQHD_60FPS
         {
             get { return (string)GetValue(StreamSourcePreloadedQHD60FPSProperty); }
             set { SetValue(StreamSourcePreloadedQHD60FPSProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourcePreloaded4K60FPSProperty =
-            DependencyProperty.Register("StreamSourcePreloaded4K_60FPS", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloaded4K60FPSProperty;
         public string StreamSourcePreloaded4K_60FPS
         {
             get { return (string)GetValue(StreamSourcePreloaded4K60FPSProperty); }
@@ -482,92 +455,75 @@ namespace MediaPlayer
         /// The preloaded audio properties come one per video quality, in the same set and spelled
         /// the same way. A new quality level needs its audio entry too.
         /// </summary>
-        public static readonly DependencyProperty StreamSourcePreloadedAudioLQProperty =
-            DependencyProperty.Register("StreamSourcePreloadedAudioLQ", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedAudioLQProperty;
         public string StreamSourcePreloadedAudioLQ
         {
             get { return (string)GetValue(StreamSourcePreloadedAudioLQProperty); }
             set { SetValue(StreamSourcePreloadedAudioLQProperty, value); }
         }
-        public static readonly DependencyProperty StreamSourcePreloadedAudioSQProperty =
-            DependencyProperty.Register("StreamSourcePreloadedAudioSQ", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedAudioSQProperty;
         public string StreamSourcePreloadedAudioSQ
         {
             get { return (string)GetValue(StreamSourcePreloadedAudioSQProperty); }
             set { SetValue(StreamSourcePreloadedAudioSQProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourcePreloadedAudioHQProperty =
-            DependencyProperty.Register("StreamSourcePreloadedAudioHQ", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedAudioHQProperty;
         public string StreamSourcePreloadedAudioHQ
         {
             get { return (string)GetValue(StreamSourcePreloadedAudioHQProperty); }
             set { SetValue(StreamSourcePreloadedAudioHQProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourcePreloadedAudioSDProperty =
-            DependencyProperty.Register("StreamSourcePreloadedAudioSD", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedAudioSDProperty;
         public string StreamSourcePreloadedAudioSD
         {
             get { return (string)GetValue(StreamSourcePreloadedAudioSDProperty); }
             set { SetValue(StreamSourcePreloadedAudioSDProperty, value); }
         }
-        public static readonly DependencyProperty StreamSourcePreloadedAudioHDProperty =
-            DependencyProperty.Register("StreamSourcePreloadedAudioHD", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedAudioHDProperty;
         public string StreamSourcePreloadedAudioHD
         {
             get { return (string)GetValue(StreamSourcePreloadedAudioHDProperty); }
             set { SetValue(StreamSourcePreloadedAudioHDProperty, value); }
         }
-        public static readonly DependencyProperty StreamSourcePreloadedAudioHD60FPSProperty =
-            DependencyProperty.Register("StreamSourcePreloadedAudioHD_60FPS", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedAudioHD60FPSProperty;
         public string StreamSourcePreloadedAudioHD_60FPS
         {
             get { return (string)GetValue(StreamSourcePreloadedAudioHD60FPSProperty); }
             set { SetValue(StreamSourcePreloadedAudioHD60FPSProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourcePreloadedAudioFullHDProperty =
-            DependencyProperty.Register("StreamSourcePreloadedAudioFullHD", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedAudioFullHDProperty;
         public string StreamSourcePreloadedAudioFullHD
         {
             get { return (string)GetValue(StreamSourcePreloadedAudioFullHDProperty); }
             set { SetValue(StreamSourcePreloadedAudioFullHDProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourcePreloadedAudioFullHD60FPSProperty =
-            DependencyProperty.Register("StreamSourcePreloadedAudioFullHD_60FPS", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedAudioFullHD60FPSProperty;
         public string StreamSourcePreloadedAudioFullHD_60FPS
         {
             get { return (string)GetValue(StreamSourcePreloadedAudioFullHD60FPSProperty); }
             set { SetValue(StreamSourcePreloadedAudioFullHD60FPSProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourcePreloadedAudioQHD60FPSProperty =
-            DependencyProperty.Register("StreamSourcePreloadedAudioQHD_60FPS", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedAudioQHD60FPSProperty;
         public string StreamSourcePreloadedAudioQHD_60FPS
         {
             get { return (string)GetValue(StreamSourcePreloadedAudioQHD60FPSProperty); }
             set { SetValue(StreamSourcePreloadedAudioQHD60FPSProperty, value); }
         }
 
-        public static readonly DependencyProperty StreamSourcePreloadedAudio4K60FPSProperty =
-            DependencyProperty.Register("StreamSourcePreloadedAudio4K_60FPS", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty StreamSourcePreloadedAudio4K60FPSProperty;
         public string StreamSourcePreloadedAudio4K_60FPS
         {
             get { return (string)GetValue(StreamSourcePreloadedAudio4K60FPSProperty); }
             set { SetValue(StreamSourcePreloadedAudio4K60FPSProperty, value); }
         }
-        /// <summary>
-        /// Registered with null metadata, so the default is false. No callback runs when it
-        /// changes.
-        /// </summary>
-        public static readonly DependencyProperty IsAutoPlayWhenChangeSettingsProperty =
-            DependencyProperty.Register("IsAutoPlayWhenChangeSettings", typeof(bool), typeof(myMediaElement), null);
-        public static readonly DependencyProperty IsPIPProperty =
-            DependencyProperty.Register("IsPIP", typeof(bool), typeof(myMediaElement), new PropertyMetadata(OnIsPIPChange));
-        public static readonly DependencyProperty YoutubeVideoIDProperty =
-            DependencyProperty.Register("YoutubeVideoID", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty IsAutoPlayWhenChangeSettingsProperty;
+        public static readonly DependencyProperty IsPIPProperty;
+        public static readonly DependencyProperty YoutubeVideoIDProperty;
 
         #region  QualityProperty
 
@@ -575,29 +531,22 @@ namespace MediaPlayer
         /// Changing Quality runs OnQualityChange. Setting the same value again does not raise the
         /// callback, since dependency properties ignore unchanged values.
         /// </summary>
-        public static readonly DependencyProperty QualityProperty = System.Windows.DependencyProperty.Register("Quality", typeof(string), typeof(myMediaElement), new PropertyMetadata(OnQualityChange));
+        public static readonly DependencyProperty QualityProperty;
         #endregion
 
-        public static readonly DependencyProperty SubtitleProperty =
-            DependencyProperty.Register("Subtitle", typeof(string), typeof(myMediaElement), new PropertyMetadata(OnSubtitleChange));
+        public static readonly DependencyProperty SubtitleProperty;
 
         #region  SeekImageProperty
-
-        /// <summary>
-        /// SeekImage is a bool property. Its default is false until the app sets it.
-        /// </summary>
-        public static readonly DependencyProperty SeekImageProperty = System.Windows.DependencyProperty.Register("SeekImage", typeof(bool), typeof(myMediaElement), new PropertyMetadata(OnSeekImageChange));
+        public static readonly DependencyProperty SeekImageProperty;
         #endregion
         
         #region  AnnotationsURLProperty
 
-        public static readonly DependencyProperty AnnotationsURLProperty = System.Windows.DependencyProperty.Register("AnnotationsURL", typeof(string), typeof(myMediaElement), new PropertyMetadata(OnAnnotationsURLChange));
+        public static readonly DependencyProperty AnnotationsURLProperty;
         #endregion
 
-        public static readonly DependencyProperty TextInsteadOfBtnPlayProperty =
-            DependencyProperty.Register("TextInsteadOfBtnPlay", typeof(string), typeof(myMediaElement), null);
-        public static readonly DependencyProperty TextCastProperty =
-            DependencyProperty.Register("TextCast", typeof(string), typeof(myMediaElement), null);
+        public static readonly DependencyProperty TextInsteadOfBtnPlayProperty;
+        public static readonly DependencyProperty TextCastProperty;
 
         /// <summary>
         /// These settings keys are static readonly but have no initializer here. They stay null
@@ -614,11 +563,11 @@ namespace MediaPlayer
         private bool m_bIsMustNotUpdateSettings;
         public bool m_bIsDoNotAutoChangeQuality;
         #region  TransportColorProperty
-        public static readonly DependencyProperty TransportColorProperty = System.Windows.DependencyProperty.Register("TransportColor", typeof(SolidColorBrush), typeof(myMediaElement), new PropertyMetadata(OnTransportColorChange));
+        public static readonly DependencyProperty TransportColorProperty;
         #endregion
 
         #region  VolumeColorProperty
-        public static readonly DependencyProperty VolumeColorProperty = System.Windows.DependencyProperty.Register("VolumeColor", typeof(SolidColorBrush), typeof(myMediaElement), new PropertyMetadata(OnVolumeColorChange));
+        public static readonly DependencyProperty VolumeColorProperty;
         #endregion
 
         /// <summary>

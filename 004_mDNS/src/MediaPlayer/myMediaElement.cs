@@ -21,9 +21,6 @@ using Microsoft.Phone.Tasks;
 using Microsoft.Phone.Shell;
 using Microsoft.Phone.BackgroundAudio;
 using SL2RT;
-using SA2;
-using MediaControlLib;
-using MiveTiaNavigatedPage;
 using MediaPlayer.Annotations;
 
 namespace MediaPlayer
@@ -318,6 +315,13 @@ namespace MediaPlayer
 				}
 
 				RegisterEventsForBackgroundAudioAfterDeactivating();
+				PhoneApplicationFrame vFrame = Application.Current.RootVisual as PhoneApplicationFrame;
+				if (vFrame != null && !IsObscuredEventAlreadyBounds)
+				{
+					vFrame.Obscured += RootFrame_Obscured;
+					vFrame.Unobscured += RootFrame_Unobscured;
+					IsObscuredEventAlreadyBounds = true;
+				}
 
 
 				m_bIsInitControl = false;
@@ -378,6 +382,237 @@ namespace MediaPlayer
 
         }
 
-      
+
+		/// <summary>
+		/// True while the full-screen button is on
+		/// </summary>
+		public bool IsFullScreen
+		{
+			get { return ctlToggleFullscreen.IsChecked == true; }
+		}
+
+		/// <summary>
+		/// Puts the player back after the app was tombstoned: the object saved under pKey (in
+		/// pState, or in the application's state when that is null) is the id of the video it
+		/// showed. pAfter, when given, runs once that is done.
+		/// </summary>
+		public void RestoreAfterTombstone(IDictionary<string, object> pState, Action pAfter, string pKey)
+		{
+			object vValue;
+			IDictionary<string, object> vState = pState ?? PhoneApplicationService.Current.State;
+			if (vState.TryGetValue(pKey, out vValue) && vValue is string)
+			{
+				YoutubeVideoID = (string)vValue;
+			}
+			if (pAfter != null)
+			{
+				pAfter();
+			}
+		}
+
+		/// <summary>
+		/// Shows the controls (Activated) or hides them (Deactivated); a picture-in-picture player
+		/// stays in its PIP state.
+		/// </summary>
+		private void VisualStateActivate(bool bIsActivated, bool bUseTransitions = false)
+		{
+			_isPlayerActivated = bIsActivated;
+			VisualStateManager.GoToState(this, IsPIP ? "PIP" : (bIsActivated ? "Activated" : "Deactivated"), bUseTransitions);
+		}
+
+		private void StopTimerSlider()
+		{
+			if (_timerTransport != null)
+			{
+				_timerTransport.Stop();
+			}
+		}
+
+		/// <summary>
+		/// Hands the video's sound to the background-audio agent, from where pPlayer stopped: the
+		/// sound-only stream when there is one, else what the player played.
+		/// </summary>
+		private void LaunchBackgroundAudio(PlayerMediaElement pPlayer)
+		{
+			string sSource = !string.IsNullOrEmpty(StreamSourceMUXAudio) ? StreamSourceMUXAudio : (ctlMediaElement.Source != null ? ctlMediaElement.Source.OriginalString : null);
+			if (!string.IsNullOrEmpty(sSource))
+			{
+				s_PlayerAudioBackground = new PhoneClassLibrary1.PlayerAudioBackground(sSource, TitleSource, ArtistSource);
+				s_PlayerAudioBackground.Play(pPlayer.GetLastKnownSeek());
+			}
+		}
+
+		/// <summary>
+		/// Takes the sound back from the background-audio agent: the local player plays the video
+		/// again from where the agent had got to.
+		/// </summary>
+		private void ReturnFromBackgroundAudio()
+		{
+			if (s_PlayerAudioBackground == null) return;
+			TimeSpan vPosition = s_PlayerAudioBackground.Stop();
+			s_PlayerAudioBackground = null;
+			PlayerMediaElement vPlayerMediaElement = m_PlayerSink as PlayerMediaElement;
+			if (vPlayerMediaElement != null && ctlMediaElement.Source != null)
+			{
+				vPlayerMediaElement.SendToTV(ctlMediaElement.Source.OriginalString, TitleSource, ArtistSource, vPosition, false, ImageUriBackground, StreamSourceMUXAudio, null);
+			}
+		}
+
+		/// <summary>
+		/// The entry that Auto plays: the best preloaded video copy when there is one, else the
+		/// best stream; Auto itself while the list holds no stream.
+		/// </summary>
+		public CQuality GetAutoQuality()
+		{
+			IEnumerable<CQuality> vListQuality = ctlListQuality.ItemsSource as IEnumerable<CQuality>;
+			CQuality vBest = (vListQuality == null) ? null : vListQuality.Where(a => a.QualityType != QualityType.Auto && !a.IsAudio).OrderByDescending(a => a.IsPreloaded).ThenByDescending(a => a.QualityType).FirstOrDefault();
+			return vBest ?? CQuality.Auto;
+		}
+
+		/// <summary>
+		/// Shows the remembered renderer's transport as last known: the play button is checked
+		/// while it plays.
+		/// </summary>
+		private void UpdatePlayerWithLastKnownValues()
+		{
+			this.ctlBigPlayPause.IsChecked = CLastKnowValues.State == CurrentTransportState.PLAYING || CLastKnowValues.State == CurrentTransportState.TRANSITIONING;
+		}
+
+		/// <summary>
+		/// Saves a quality that the user picked (not one that the control restored itself) and
+		/// shows it on the quality button.
+		/// </summary>
+		private static void OnQualityChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			myMediaElement vmyMediaElement = (myMediaElement)d;
+			CQuality vQuality = e.NewValue as CQuality;
+			if (vQuality != null && !vmyMediaElement.m_bIsMustNotUpdateSettings)
+			{
+				try
+				{
+					IsolatedStorageSettings.ApplicationSettings[m_KEYSETTINGS_QUALITY] = (int)vQuality.QualityType;
+					IsolatedStorageSettings.ApplicationSettings.Save();
+				}
+				catch (Exception)
+				{
+				}
+			}
+			vmyMediaElement.UpdateButtonQualityText();
+		}
+
+		/// <summary>
+		/// Subtitles and seek pictures are only kept in their properties: no part of this control
+		/// draws them.
+		/// </summary>
+		private static void OnSubtitleChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+		}
+
+		private static void OnSeekImagesChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+		}
+
+		/// <summary>
+		/// Hands the annotations file to the annotations layer, unless annotations are off.
+		/// </summary>
+		private static void OnAnnotationsURLChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			myMediaElement vmyMediaElement = (myMediaElement)d;
+			vmyMediaElement.ctlAnnotations.Source = vmyMediaElement.IsAnnotationEnable ? (string)e.NewValue : null;
+		}
+
+		private void ctlListQuality_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			CQuality vQuality = this.ctlListQuality.SelectedItem as CQuality;
+			if (vQuality != null)
+			{
+				this.Quality = vQuality;
+			}
+		}
+
+		/// <summary>
+		/// The renderer chosen in the cast list becomes the player's sink and is remembered. One
+		/// that the user picks (not one restored while the control sets up) must first pass
+		/// CheckAuthorizedToTVCast; refused, the phone's own player is chosen again.
+		/// </summary>
+		private void ctlListCast_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			UPNPDevice vUPNPDevice = this.ctlListCast.SelectedItem as UPNPDevice;
+			if (vUPNPDevice == null) return;
+			EventHandler<CancelEventArgs> vCheckAuthorizedToTVCast = _CheckAuthorizedToTVCast;
+			if (!m_bIsInitControl && !vUPNPDevice.IsCurrentDevice && vCheckAuthorizedToTVCast != null)
+			{
+				CancelEventArgs vCancelEventArgs = new CancelEventArgs();
+				vCheckAuthorizedToTVCast(this, vCancelEventArgs);
+				if (vCancelEventArgs.Cancel)
+				{
+					this.ctlListCast.SelectedIndex = 0;
+					return;
+				}
+			}
+			CLastKnowValues.s_UPNPDevice = vUPNPDevice;
+			m_PlayerSink = UPNPService.GetSink(vUPNPDevice, ctlMediaElement);
+			this.btnStopCast.Visibility = (this.ctlListCast.SelectedIndex > 0) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+		}
+
+		/// <summary>
+		/// Holding the activate area shows, or hides again, the frame-rate line that
+		/// m_DispatcherTimer_FPS_Tick fills every second.
+		/// </summary>
+		private void ctlButtonActivate_Hold(object sender, GestureEventArgs e)
+		{
+			if (m_DispatcherTimer_FPS == null)
+			{
+				m_DispatcherTimer_FPS = new MyDispatcherTimer() { Interval = TimeSpan.FromSeconds(1) };
+				m_DispatcherTimer_FPS.Tick += m_DispatcherTimer_FPS_Tick;
+			}
+			if (m_DispatcherTimer_FPS.IsEnabled)
+			{
+				m_DispatcherTimer_FPS.Stop();
+				vTextBlockStats.Text = string.Empty;
+			}
+			else
+			{
+				m_DispatcherTimer_FPS.Start();
+			}
+		}
+
+		private void RootFrame_Obscured(object sender, ObscuredEventArgs e)
+		{
+			m_bIsObscured = true;
+		}
+
+		private void RootFrame_Unobscured(object sender, EventArgs e)
+		{
+			m_bIsObscured = false;
+		}
+
+		/// <summary>
+		/// A tap inside the picture-in-picture player raises OnPIPClick. Inside the full player it
+		/// shows its controls, or hides them again; anywhere else it hides them.
+		/// </summary>
+		private void RootVisual_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+		{
+			if (this.Visibility != System.Windows.Visibility.Visible) return;
+			Point vPoint = e.GetPosition(this);
+			bool bIsInside = vPoint.X >= 0 && vPoint.Y >= 0 && vPoint.X <= this.ActualWidth && vPoint.Y <= this.ActualHeight;
+			if (IsPIP)
+			{
+				EventHandler<EventArgs> vOnPIPClick = _OnPIPClick;
+				if (bIsInside && vOnPIPClick != null)
+				{
+					vOnPIPClick(this, EventArgs.Empty);
+				}
+			}
+			else
+			{
+				VisualStateActivate(bIsInside && !_isPlayerActivated, true);
+			}
+		}
+
+		private void ctlMediaElement_SizeChanged(object sender, SizeChangedEventArgs e)
+		{
+			AntiBugSamsungAtivSOrLumia925OnHD(IsFullScreen);
+		}
 	}
 }

@@ -14,18 +14,6 @@ namespace MediaPlayer
 {
     public partial class myMediaElement
     {
-        public string StreamSourcePreloadedAudioQHD_60FPS
-        {
-            get { return (string)GetValue(StreamSourcePreloadedAudioQHD60FPSProperty); }
-            set { SetValue(StreamSourcePreloadedAudioQHD60FPSProperty, value); }
-        }
-
-        public string StreamSourcePreloadedAudio4K_60FPS
-        {
-            get { return (string)GetValue(StreamSourcePreloadedAudio4K60FPSProperty); }
-            set { SetValue(StreamSourcePreloadedAudio4K60FPSProperty, value); }
-        }
-
         public bool IsAutoPlayWhenChangeSettings
         {
             get { return (bool)GetValue(IsAutoPlayWhenChangeSettingsProperty); }
@@ -461,7 +449,7 @@ namespace MediaPlayer
             //if audio background
             if (IsRootMediaPlayer)
             {
-                foreach (PhoneApplicationService vPhoneApplicationService in App.Current.ApplicationLifetimeObjects)
+                foreach (PhoneApplicationService vPhoneApplicationService in Application.Current.ApplicationLifetimeObjects)
                 {
                     vPhoneApplicationService.Deactivated += new EventHandler<Microsoft.Phone.Shell.DeactivatedEventArgs>(vPhoneApplicationService_Deactivated);
                     vPhoneApplicationService.Activated += new EventHandler<Microsoft.Phone.Shell.ActivatedEventArgs>(vPhoneApplicationService_Activated);
@@ -476,7 +464,7 @@ namespace MediaPlayer
         {
             if (IsRootMediaPlayer)
             {
-                foreach (PhoneApplicationService vPhoneApplicationService in App.Current.ApplicationLifetimeObjects)
+                foreach (PhoneApplicationService vPhoneApplicationService in Application.Current.ApplicationLifetimeObjects)
                 {
                     vPhoneApplicationService.Deactivated -= new EventHandler<Microsoft.Phone.Shell.DeactivatedEventArgs>(vPhoneApplicationService_Deactivated);
                     vPhoneApplicationService.Activated -= new EventHandler<Microsoft.Phone.Shell.ActivatedEventArgs>(vPhoneApplicationService_Activated);

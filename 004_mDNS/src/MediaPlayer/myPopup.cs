@@ -63,7 +63,7 @@ namespace MediaPlayer
                 FrameworkElement vPopupToDismiss = vPopupToDismissElmt as FrameworkElement;
                 if (vPopupToDismiss != null)
                 {
-                    Point pointTouched = e.GetPosition(vPopupToDismiss);
+                    Point pointTouched = e.GetPosition(this);
                     Point pop = vPopupToDismiss.Point(this);
                     Size size = vPopupToDismiss.RenderSize;
                     Rect rectPopup = new Rect(pop, size);
@@ -78,8 +78,8 @@ namespace MediaPlayer
 
             if (IsDisposeNeeded)
             {
-                // Every other open popup is closed, and this instance is excluded.
-                myPopup.CloseOpenedPopups(this, null);
+                // Every open popup is closed, this one too when it is the open one.
+                myPopup.CloseOpenedPopups(null, null);
             }
 
         }
