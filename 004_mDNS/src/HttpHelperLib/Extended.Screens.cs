@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Windows;
-using System.Windows.Media;
 using System.Windows.Threading;
 using Microsoft.Phone.Controls;
 
@@ -18,12 +17,9 @@ namespace HttpHelperLib
         /// </summary>
         public static PhoneApplicationPage Page(this DependencyObject pElement)
         {
-            for (DependencyObject vParent = pElement; vParent != null; vParent = VisualTreeHelper.GetParent(vParent))
-            {
-                PhoneApplicationPage vPage = vParent as PhoneApplicationPage;
-                if (vPage != null)
-                    return vPage;
-            }
+            PhoneApplicationPage vPage = UIHelper.PageOf(pElement);
+            if (vPage != null)
+                return vPage;
             PhoneApplicationFrame vFrame = Application.Current.RootVisual as PhoneApplicationFrame;
             return (vFrame != null) ? vFrame.Content as PhoneApplicationPage : null;
         }

@@ -57,7 +57,10 @@ namespace HttpHelperLib
             };
         }
 
-        private static PhoneApplicationPage PageOf(DependencyObject pElement)
+        /// <summary>
+        /// The page that holds pElement in the visual tree, or null outside any page
+        /// </summary>
+        internal static PhoneApplicationPage PageOf(DependencyObject pElement)
         {
             for (DependencyObject vParent = pElement; vParent != null; vParent = VisualTreeHelper.GetParent(vParent))
             {
