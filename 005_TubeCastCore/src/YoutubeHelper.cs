@@ -264,6 +264,24 @@ namespace TubeCastCore
         }
 
         /// <summary>
+        /// One video by its id (snippet and statistics), or null when it cannot be read.
+        /// </summary>
+        public Video GetOneVideo(string pIdVideo)
+        {
+            try
+            {
+                VideosResource.ListRequest request = Service.Videos.List(CST_PART_VIDEO_DEFAULT);
+                request.Id = pIdVideo;
+                VideoListResponse response = request.Execute();
+                return response.Items == null ? null : response.Items.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
         /// Sends the signed-in user's rating of a video (None clears it); false when it failed.
         /// </summary>
         public bool RateOneVideo(string pIdVideo, VideosResource.RateRequest.RatingEnum pRating)
@@ -294,6 +312,26 @@ namespace TubeCastCore
                     }
                 };
                 return Service.Subscriptions.Insert(subscription, "snippet").Execute();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The signed-in user's subscription to a channel, or null when there is none or it cannot
+        /// be read.
+        /// </summary>
+        public Subscription GetMySubscription(string pChannelId)
+        {
+            try
+            {
+                SubscriptionsResource.ListRequest request = Service.Subscriptions.List("snippet");
+                request.Mine = true;
+                request.ForChannelId = pChannelId;
+                SubscriptionListResponse response = request.Execute();
+                return response.Items == null ? null : response.Items.FirstOrDefault();
             }
             catch (Exception)
             {

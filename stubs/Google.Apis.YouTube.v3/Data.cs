@@ -156,10 +156,24 @@ namespace Google.Apis.YouTube.v3.Data
         public virtual SubscriptionSnippet Snippet { get; set; }
     }
 
+    public class SubscriptionListResponse
+    {
+        [JsonProperty("items")]
+        public virtual IList<Subscription> Items { get; set; }
+    }
+
+    public class ChannelSnippet
+    {
+        [JsonProperty("title")]
+        public virtual string Title { get; set; }
+    }
+
     public class Channel
     {
         [JsonProperty("id")]
         public virtual string Id { get; set; }
+        [JsonProperty("snippet")]
+        public virtual ChannelSnippet Snippet { get; set; }
     }
 
     public class ChannelListResponse

@@ -62,6 +62,11 @@ namespace Google.Apis.YouTube.v3
             return new GetRatingRequest(service, id);
         }
 
+        public virtual ListRequest List(string part)
+        {
+            return new ListRequest(service, part);
+        }
+
         /// <summary>Sets the signed-in user's rating of a video; the reply has no body.</summary>
         public class RateRequest : YouTubeBaseServiceRequest<string>
         {
@@ -122,6 +127,33 @@ namespace Google.Apis.YouTube.v3
                 AddQueryParameter("id", true);
             }
         }
+
+        /// <summary>Lists the videos whose ids are given (separated by commas).</summary>
+        public class ListRequest : YouTubeBaseServiceRequest<VideoListResponse>
+        {
+            public ListRequest(IClientService service, string part) : base(service)
+            {
+                Part = part;
+                InitParameters();
+            }
+
+            [RequestParameter("part", RequestParameterType.Query)]
+            public virtual string Part { get; private set; }
+
+            [RequestParameter("id", RequestParameterType.Query)]
+            public virtual string Id { get; set; }
+
+            public override string MethodName => "list";
+            public override string HttpMethod => "GET";
+            public override string RestPath => "videos";
+
+            protected override void InitParameters()
+            {
+                base.InitParameters();
+                AddQueryParameter("part", true);
+                AddQueryParameter("id", false);
+            }
+        }
     }
 
     public class SubscriptionsResource
@@ -141,6 +173,11 @@ namespace Google.Apis.YouTube.v3
         public virtual DeleteRequest Delete(string id)
         {
             return new DeleteRequest(service, id);
+        }
+
+        public virtual ListRequest List(string part)
+        {
+            return new ListRequest(service, part);
         }
 
         /// <summary>Subscribes the signed-in user to the channel that the body's snippet names.</summary>
@@ -193,6 +230,38 @@ namespace Google.Apis.YouTube.v3
             {
                 base.InitParameters();
                 AddQueryParameter("id", true);
+            }
+        }
+
+        /// <summary>Lists subscriptions; with Mine set, the signed-in user's, and with ForChannelId
+        /// only those to that channel.</summary>
+        public class ListRequest : YouTubeBaseServiceRequest<SubscriptionListResponse>
+        {
+            public ListRequest(IClientService service, string part) : base(service)
+            {
+                Part = part;
+                InitParameters();
+            }
+
+            [RequestParameter("part", RequestParameterType.Query)]
+            public virtual string Part { get; private set; }
+
+            [RequestParameter("mine", RequestParameterType.Query)]
+            public virtual bool? Mine { get; set; }
+
+            [RequestParameter("forChannelId", RequestParameterType.Query)]
+            public virtual string ForChannelId { get; set; }
+
+            public override string MethodName => "list";
+            public override string HttpMethod => "GET";
+            public override string RestPath => "subscriptions";
+
+            protected override void InitParameters()
+            {
+                base.InitParameters();
+                AddQueryParameter("part", true);
+                AddQueryParameter("mine", false);
+                AddQueryParameter("forChannelId", false);
             }
         }
     }

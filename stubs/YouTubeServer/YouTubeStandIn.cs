@@ -1,5 +1,5 @@
 // Stand-in for the YouTube server (a signed-in user's web service, not rebuilt): answers on
-// 127.0.0.1 the calls that TubeCastCore makes for the signed-in user (video ratings,
+// 127.0.0.1 the calls that TubeCastCore makes for the signed-in user (one video, video ratings,
 // subscriptions, the user's channel, deleting a comment by its id URL) with state of its own.
 // A request without the expected bearer token gets 401 and an unknown id gets 404.
 namespace YouTubeServer
@@ -20,6 +20,8 @@ namespace YouTubeServer
         private readonly object m_Sync = new object();
         // Rating of the signed-in user per seeded video.
         private readonly Dictionary<string, string> m_Ratings = new Dictionary<string, string>();
+        // Seeded videos (id, snippet, statistics) per video id.
+        private readonly Dictionary<string, JObject> m_Videos = new Dictionary<string, JObject>();
         // Channel id per subscription id.
         private readonly Dictionary<string, string> m_Subscriptions = new Dictionary<string, string>();
         // Paths of the comments that can be deleted.
@@ -56,12 +58,21 @@ namespace YouTubeServer
         /// <summary>When not 0, every request is answered with this status.</summary>
         public int ErrorStatus { get; set; }
 
-        /// <summary>Adds a video that the signed-in user has not rated.</summary>
-        public void AddVideo(string videoId)
+        /// <summary>Adds a video, with its title, channel and counts, that the signed-in user has
+        /// not rated.</summary>
+        public void AddVideo(string videoId, string title = "", string channelId = "", string channelTitle = "", ulong likeCount = 0, ulong dislikeCount = 0)
         {
             lock (m_Sync)
             {
                 m_Ratings[videoId] = "none";
+                m_Videos[videoId] = new JObject
+                {
+                    ["kind"] = "youtube#video",
+                    ["id"] = videoId,
+                    ["snippet"] = new JObject { ["title"] = title, ["channelId"] = channelId, ["channelTitle"] = channelTitle },
+                    // The service sends counts as text.
+                    ["statistics"] = new JObject { ["likeCount"] = likeCount.ToString(), ["dislikeCount"] = dislikeCount.ToString() }
+                };
             }
         }
 
@@ -149,6 +160,14 @@ namespace YouTubeServer
                         return 400;
                     m_Ratings[id] = rating;
                     return 204;
+                case "GET youtube/v3/videos":
+                    // Unknown ids give no item.
+                    JArray videos = new JArray();
+                    foreach (string videoId in (id ?? "").Split(','))
+                        if (m_Videos.ContainsKey(videoId))
+                            videos.Add(m_Videos[videoId]);
+                    json = new JObject { ["items"] = videos }.ToString();
+                    return 200;
                 case "GET youtube/v3/videos/getRating":
                     if (id == null || !m_Ratings.ContainsKey(id))
                         return 404;
@@ -163,6 +182,16 @@ namespace YouTubeServer
                     subscription["id"] = "subscription" + (++m_NextId);
                     m_Subscriptions[(string)subscription["id"]] = (string)subscription.SelectToken("snippet.resourceId.channelId");
                     json = subscription.ToString();
+                    return 200;
+                case "GET youtube/v3/subscriptions":
+                    if (!"true".Equals(request.QueryString["mine"], StringComparison.OrdinalIgnoreCase))
+                        return 400;
+                    string forChannelId = request.QueryString["forChannelId"];
+                    JArray subscriptions = new JArray();
+                    foreach (KeyValuePair<string, string> item in m_Subscriptions)
+                        if (forChannelId == null || forChannelId == item.Value)
+                            subscriptions.Add(new JObject { ["id"] = item.Key, ["snippet"] = new JObject { ["resourceId"] = new JObject { ["kind"] = "youtube#channel", ["channelId"] = item.Value } } });
+                    json = new JObject { ["items"] = subscriptions }.ToString();
                     return 200;
                 case "DELETE youtube/v3/subscriptions":
                     return id != null && m_Subscriptions.Remove(id) ? 204 : 404;

@@ -57,6 +57,27 @@ namespace Tests.TubeCastCore
         }
 
         [Fact]
+        public void VideoIsReadByItsId()
+        {
+            m_Server.AddVideo("v2", "A title", "UCother", "Other", 10, 2);
+            Video video = m_Helper.GetOneVideo("v2");
+            Assert.Equal("A title", video.Snippet.Title);
+            Assert.Equal("UCother", video.Snippet.ChannelId);
+            Assert.Equal("Other", video.Snippet.ChannelTitle);
+            Assert.Equal(10UL, video.Statistics.LikeCount);
+            Assert.Equal(2UL, video.Statistics.DislikeCount);
+            Assert.Null(m_Helper.GetOneVideo("nope"));
+        }
+
+        [Fact]
+        public void MySubscriptionToAChannelIsRead()
+        {
+            m_Helper.SubscribeToChannel("UCthird");
+            Subscription subscription = m_Helper.SubscribeToChannel("UCother");
+            Assert.Equal(subscription.Id, m_Helper.GetMySubscription("UCother").Id);
+        }
+
+        [Fact]
         public void CommentIsDeletedByItsIdUrl()
         {
             string url = m_Server.AddComment("v1");
