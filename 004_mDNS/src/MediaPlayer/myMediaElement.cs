@@ -521,12 +521,197 @@ namespace MediaPlayer
 			vmyMediaElement.ctlAnnotations.Source = vmyMediaElement.IsAnnotationEnable ? (string)e.NewValue : null;
 		}
 
+		/// <summary>
+		/// A quality that the user picks while a video is loaded is sent again from the position
+		/// reached; selections made while the list is rebuilt (OnStreamChange) send nothing.
+		/// </summary>
 		private void ctlListQuality_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			CQuality vQuality = this.ctlListQuality.SelectedItem as CQuality;
 			if (vQuality != null)
 			{
 				this.Quality = vQuality;
+				if (!m_isNotLaunchVideoWhenChangeQuality && IsVideoLoaded)
+				{
+					_GoToTimespanAfterChangingQuality = m_PlayerSink.GetLastKnownSeek();
+					LaunchVideo(_GoToTimespanAfterChangingQuality);
+				}
+			}
+		}
+
+		/// <summary>
+		/// True while the renderer has a video playing, paused or opening.
+		/// </summary>
+		private bool IsVideoLoaded
+		{
+			get
+			{
+				CurrentTransportState vState = (m_PlayerSink == null) ? CurrentTransportState.NO_MEDIA_PRESENT : m_PlayerSink.GetLastKnownTransportState();
+				return vState == CurrentTransportState.PLAYING || vState == CurrentTransportState.PAUSED_PLAYBACK || vState == CurrentTransportState.TRANSITIONING;
+			}
+		}
+
+		/// <summary>
+		/// The address of the stream of pQuality: the sound-only copy for an audio entry, the
+		/// preloaded copy for a preloaded one; null for Auto or a quality with no stream.
+		/// </summary>
+		private string GetStreamSource(CQuality pQuality)
+		{
+			switch (pQuality.QualityType)
+			{
+				case QualityType.LQ: return pQuality.IsAudio ? StreamSourcePreloadedAudioLQ : pQuality.IsPreloaded ? StreamSourcePreloadedLQ : StreamSourceLQ;
+				case QualityType.SQ: return pQuality.IsAudio ? StreamSourcePreloadedAudioSQ : pQuality.IsPreloaded ? StreamSourcePreloadedSQ : StreamSourceSQ;
+				case QualityType.HQ: return pQuality.IsAudio ? StreamSourcePreloadedAudioHQ : pQuality.IsPreloaded ? StreamSourcePreloadedHQ : StreamSourceHQ;
+				case QualityType.SD: return pQuality.IsAudio ? StreamSourcePreloadedAudioSD : pQuality.IsPreloaded ? StreamSourcePreloadedSD : StreamSourceSD;
+				case QualityType.HD: return pQuality.IsAudio ? StreamSourcePreloadedAudioHD : pQuality.IsPreloaded ? StreamSourcePreloadedHD : StreamSourceHD;
+				case QualityType.FullHD: return pQuality.IsAudio ? StreamSourcePreloadedAudioFullHD : pQuality.IsPreloaded ? StreamSourcePreloadedFullHD : StreamSourceFullHD;
+				case QualityType.HD_60: return pQuality.IsAudio ? StreamSourcePreloadedAudioHD_60FPS : pQuality.IsPreloaded ? StreamSourcePreloadedHD_60FPS : StreamSourceHD_60FPS;
+				case QualityType.FullHD_60: return pQuality.IsAudio ? StreamSourcePreloadedAudioFullHD_60FPS : pQuality.IsPreloaded ? StreamSourcePreloadedFullHD_60FPS : StreamSourceFullHD_60FPS;
+				case QualityType.QHD_60: return pQuality.IsAudio ? StreamSourcePreloadedAudioQHD_60FPS : pQuality.IsPreloaded ? StreamSourcePreloadedQHD_60FPS : StreamSourceQHD_60FPS;
+				case QualityType._4K_60: return pQuality.IsAudio ? StreamSourcePreloadedAudio4K_60FPS : pQuality.IsPreloaded ? StreamSourcePreloaded4K_60FPS : StreamSource4K_60FPS;
+				default: return null;
+			}
+		}
+
+		/// <summary>
+		/// Sends the stream of the chosen quality (for Auto, the entry GetAutoQuality gives) to the
+		/// renderer, from pSeek, and starts the transport timer.
+		/// </summary>
+		private void LaunchVideo(TimeSpan pSeek)
+		{
+			CQuality vQuality = (Quality.QualityType == QualityType.Auto) ? GetAutoQuality() : Quality;
+			string sSource = GetStreamSource(vQuality);
+			if (m_PlayerSink != null && !string.IsNullOrEmpty(sSource))
+			{
+				m_PlayerSink.SendToTV(sSource, TitleSource, ArtistSource, pSeek, vQuality.IsAudio, ImageUriBackground, StreamSourceMUXAudio, TransportOrderAnswer(true));
+				StartTimerSlider();
+			}
+		}
+
+		/// <summary>
+		/// The renderer's answer to an order: done, the play button shows bIsPlayingWhenDone; not
+		/// done, it shows the transport state last known.
+		/// </summary>
+		private MyAction TransportOrderAnswer(bool bIsPlayingWhenDone)
+		{
+			return (bool bRes) => Dispatcher.MyBeginInvoke(() =>
+			{
+				if (bRes)
+				{
+					this.ctlBigPlayPause.IsChecked = bIsPlayingWhenDone;
+				}
+				else
+				{
+					this.UpdatePlayerWithLastKnownValues();
+				}
+			});
+		}
+
+		/// <summary>
+		/// Unless a PlayClick handler takes the tap in charge: with nothing loaded, the video is
+		/// sent to the renderer; while it plays, it is paused; while paused, it plays.
+		/// </summary>
+		private void ctlBigPlayPause_Click(object sender, RoutedEventArgs e)
+		{
+			BoolEventHandler<EventArgs> vPlayClick = _PlayClick;
+			if ((vPlayClick != null && vPlayClick(this, EventArgs.Empty)) || m_PlayerSink == null)
+			{
+				return;
+			}
+			CurrentTransportState vState = m_PlayerSink.GetLastKnownTransportState();
+			if (vState == CurrentTransportState.PLAYING || vState == CurrentTransportState.TRANSITIONING)
+			{
+				m_PlayerSink.Pause(TransportOrderAnswer(false));
+			}
+			else if (vState == CurrentTransportState.PAUSED_PLAYBACK)
+			{
+				m_PlayerSink.Play(TransportOrderAnswer(true));
+			}
+			else
+			{
+				EventHandler vLoadingNewVideoForPlaying = _LoadingNewVideoForPlaying;
+				if (vLoadingNewVideoForPlaying != null)
+				{
+					vLoadingNewVideoForPlaying(this, EventArgs.Empty);
+				}
+				LaunchVideo(TimeSpan.Zero);
+			}
+		}
+
+		private void ctlMediaElement_MediaOpened(object sender, RoutedEventArgs e)
+		{
+			EventHandler vMediaOpened = _MediaOpened;
+			if (vMediaOpened != null)
+			{
+				vMediaOpened(this, EventArgs.Empty);
+			}
+		}
+
+		/// <summary>
+		/// Stops the renderer and chooses the phone's own player again.
+		/// </summary>
+		private void btnStopCast_Click(object sender, RoutedEventArgs e)
+		{
+			if (m_PlayerSink != null)
+			{
+				m_PlayerSink.Stop(TransportOrderAnswer(false));
+			}
+			StopTimerSlider();
+			this.ctlListCast.SelectedIndex = 0;
+		}
+
+		private void StartTimerSlider()
+		{
+			if (_timerTransport == null)
+			{
+				_timerTransport = new MyDispatcherTimer() { Interval = TimeSpan.FromSeconds(1) };
+			}
+			_timerTransport.Tick -= _timerTransport_Tick;
+			_timerTransport.Tick += _timerTransport_Tick;
+			_timerTransport.Start();
+		}
+
+		/// <summary>
+		/// Asks the renderer its transport state, then its position and duration, and shows them.
+		/// </summary>
+		private void _timerTransport_Tick(object sender, EventArgs e)
+		{
+			IMultimediaSink vSink = m_PlayerSink;
+			if (vSink == null) return;
+			vSink.GetTransportInfo((bool bRes, CurrentTransportState vState, CurrentTransportStatus vStatus) =>
+			{
+				if (!bRes) return;
+				vSink.GetPositionInfo(vState, (bool bResPosition, TimeSpan vPosition, TimeSpan vDuration) =>
+				{
+					if (!bResPosition) return;
+					Dispatcher.MyBeginInvoke(() =>
+					{
+						CLastKnowValues.State = vState;
+						this.UpdatePlayerWithLastKnownValues();
+						m_bIsSliderUpdating = true;
+						this.ctlSlider.Maximum = vDuration.TotalSeconds;
+						this.ctlSlider.Value = vPosition.TotalSeconds;
+						m_bIsSliderUpdating = false;
+						this.ctltextTimeStart.Text = FormatTime(vPosition);
+						this.ctltextTimeEnd.Text = FormatTime(vDuration);
+					});
+				});
+			});
+		}
+
+		private static string FormatTime(TimeSpan pTime)
+		{
+			return string.Format("{0}:{1:00}:{2:00}", (int)pTime.TotalHours, pTime.Minutes, pTime.Seconds);
+		}
+
+		// Set while the timer moves the slider, so that only the user's moves seek.
+		private bool m_bIsSliderUpdating;
+
+		private void ctlSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+		{
+			if (!m_bIsSliderUpdating && m_PlayerSink != null)
+			{
+				m_PlayerSink.Seek(TimeSpan.FromSeconds(e.NewValue), null);
 			}
 		}
 
