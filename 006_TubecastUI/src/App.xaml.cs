@@ -52,5 +52,10 @@ namespace TubecastUI
         {
             ZalsaNo.Api.EndSession();
         }
+
+        private void Application_Closing(object sender, ClosingEventArgs e)
+        {
+            ZalsaNo.Api.EndSession();
+        }
     }
 }

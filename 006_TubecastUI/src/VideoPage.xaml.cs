@@ -26,6 +26,7 @@ namespace TubecastUI
         protected override void CreatePage(NavigationMode pNavigationMode)
         {
             InitializeComponent();
+            Loaded += VideoPage_Loaded;
         }
 
         protected override void DisposePage()
@@ -48,8 +49,10 @@ namespace TubecastUI
         }
 
         /// <summary>
-        /// Only the id is handed, so the counts stay unknown (null). The user's rating is read off
-        /// the UI thread, and then enables the vote buttons.
+        /// Only the id is handed: the counts stay unknown (null) until the video, the user's
+        /// subscription to its channel and the user's rating have been read off the UI thread; the
+        /// rating then enables the vote buttons, the subscription the right one of subscribe and
+        /// unsubscribe. The root player shows above the page, out of PIP.
         /// </summary>
         protected override void MyOnNavigatedTo(NavigationEventArgs e)
         {
@@ -61,6 +64,7 @@ namespace TubecastUI
                 {
                     vmyMediaElement.YoutubeVideoID = sIDVideo;
                     vmyMediaElement.IsPIP = false;
+                    vmyMediaElement.Visibility = Visibility.Visible;
                 }
                 ctlVideoStats.IDVideo = sIDVideo;
                 ctlVideoStats.m_Video = new Video { Id = sIDVideo, Statistics = new VideoStatistics() };
@@ -68,8 +72,38 @@ namespace TubecastUI
                 new Thread(() =>
                 {
                     ctlVideoStats.UpdateRatingState();
-                    Dispatcher.BeginInvoke(() => ctlVideoStats.UpdateRating(ctlVideoStats.m_VideoRating != null ? ctlVideoStats.m_VideoRating.GetRating() : VideosResource.RateRequest.RatingEnum.None));
+                    Video vVideo = MyYoutubeHelper.GetOneVideo(sIDVideo);
+                    Subscription vSubscription = (vVideo != null) ? MyYoutubeHelper.GetMySubscription(vVideo.Snippet.ChannelId) : null;
+                    if (vSubscription != null)
+                        SubscriptionCacheHelper.Add(vSubscription);
+                    Dispatcher.BeginInvoke(() =>
+                    {
+                        ctlVideoStats.UpdateRating(ctlVideoStats.m_VideoRating != null ? ctlVideoStats.m_VideoRating.GetRating() : VideosResource.RateRequest.RatingEnum.None);
+                        if (vVideo != null)
+                        {
+                            ctlVideoStats.m_Video = vVideo;
+                            ctlVideoStats.GetCtlStatistics.DataContext = vVideo;
+                            ctlVideoStats.ChannelId = vVideo.Snippet.ChannelId;
+                            ctlVideoStats.GetCtlChannel.DataContext = new Channel { Id = vVideo.Snippet.ChannelId, Snippet = new ChannelSnippet { Title = vVideo.Snippet.ChannelTitle } };
+                            ctlVideoStats.m_MySubscription = SubscriptionCacheHelper.Get(vVideo.Snippet.ChannelId);
+                            ctlVideoStats.ShowSubscribe(ctlVideoStats.m_MySubscription == null);
+                        }
+                    });
                 }).Start();
+            }
+        }
+
+        /// <summary>
+        /// A launch with no video handed opens the tutorial, with its trial text.
+        /// </summary>
+        private void VideoPage_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (mKey == null)
+            {
+                UCTutorial vTutorial = new UCTutorial();
+                vTutorial.UpdateState();
+                ctlPopupTutorial.Content = vTutorial;
+                ctlPopupTutorial.IsOpen = true;
             }
         }
     }

@@ -412,6 +412,17 @@ namespace TubecastUI
             }
             if (vmyMediaElement != null)
             {
+                // Out of PIP, the player takes the full width at the top, 16:9, with the page
+                // below it; the size, offset and depth that PIP gave it are undone.
+                if (!vmyMediaElement.IsPIP && !vmyMediaElement.IsFullScreen && pAvailableSize.Width > 0)
+                {
+                    ((TranslateTransform)vmyMediaElement.RenderTransform).X = 0;
+                    ((TranslateTransform)vmyMediaElement.RenderTransform).Y = 0;
+                    ((PlaneProjection)vmyMediaElement.Projection).LocalOffsetZ = 0;
+                    vmyMediaElement.Width = pAvailableSize.Width;
+                    vmyMediaElement.Height = pAvailableSize.Width / (16.0 / 9.0);
+                    Margin = new Thickness(0, vmyMediaElement.Height, 0, 0);
+                }
                 Thickness vMarginCustom = UpdateMediaPIP();
                 if (vMarginCustom.IsEmpty())
                     vMarginCustom = GetDefaultPIPMargin();
