@@ -742,6 +742,33 @@ namespace TubecastUI
         {
         }
 
+        /// <summary>
+        /// Key of the number of casts to a TV that the trial has let through; kept in the settings
+        /// so that no restart resets it.
+        /// </summary>
+        private const String KEY_SETTINGS_TRIAL_CASTS = "TrialCasts";
+        private static Boolean sIsTrialCastsLimited;
+
+        /// <summary>
+        /// While the app is locked, the first MaxCasts casts to a TV are let through and counted;
+        /// each one after them is refused, and opens the unlock panel.
+        /// </summary>
+        private static void RootPlayer_CheckAuthorizedToTVCast(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            if (LicenceManager.IsAppUnlocked)
+                return;
+            IsolatedStorageSettings vSettings = IsolatedStorageSettings.ApplicationSettings;
+            Int32 iCasts = vSettings.Contains(KEY_SETTINGS_TRIAL_CASTS) ? (Int32)vSettings[KEY_SETTINGS_TRIAL_CASTS] : 0;
+            if (iCasts >= LicenceManager.CServerValues.Instance.Values.MaxCasts)
+            {
+                e.Cancel = true;
+                new myPopup() { Content = new UCUnlock(), IsOpen = true };
+                return;
+            }
+            vSettings[KEY_SETTINGS_TRIAL_CASTS] = iCasts + 1;
+            vSettings.Save();
+        }
+
         protected virtual void MyOnNavigatedTo(NavigationEventArgs e)
         {
         }
@@ -1123,6 +1150,12 @@ namespace TubecastUI
                 UpdateMarginFrameForPhoneLandscape();
                 OrientationChanged += myPhoneApplicationPage_OrientationChanged;
                 RestorePIPFromTombstone();
+                myMediaElement vRootPlayer = GetMediaPlayerRoot;
+                if (vRootPlayer != null && !sIsTrialCastsLimited)
+                {
+                    vRootPlayer.CheckAuthorizedToTVCast += RootPlayer_CheckAuthorizedToTVCast;
+                    sIsTrialCastsLimited = true;
+                }
                 lastOrientation = this.Orientation;
                 // The page view is logged on a separate thread so the analytics call does not hold
                 // up Loaded.
