@@ -1147,15 +1147,15 @@ namespace TubecastUI
         {
             try
             {
-                UpdateMarginFrameForPhoneLandscape();
-                OrientationChanged += myPhoneApplicationPage_OrientationChanged;
-                RestorePIPFromTombstone();
                 myMediaElement vRootPlayer = GetMediaPlayerRoot;
                 if (vRootPlayer != null && !sIsTrialCastsLimited)
                 {
                     vRootPlayer.CheckAuthorizedToTVCast += RootPlayer_CheckAuthorizedToTVCast;
                     sIsTrialCastsLimited = true;
                 }
+                UpdateMarginFrameForPhoneLandscape();
+                OrientationChanged += myPhoneApplicationPage_OrientationChanged;
+                RestorePIPFromTombstone();
                 lastOrientation = this.Orientation;
                 // The page view is logged on a separate thread so the analytics call does not hold
                 // up Loaded.
