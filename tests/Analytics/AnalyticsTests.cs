@@ -132,6 +132,28 @@ namespace Tests.Analytics
             Assert.Equal(ids.Skip(2), TalvivikAnalytics.LoadAllSessions().Select(s => s.Id));
         }
 
+        [Fact]
+        public void TwoPostsOnOneUploaderEachSendTheirOwnDataAndCallTheirOwnHandler()
+        {
+            var uploader = new HttpUploader();
+            Session first = new Session(), second = new Session();
+            var handled = new List<int>();
+            uploader.Post(new Uri(server.Url + "refused"), Report(first), r => { lock (handled) handled.Add(1); });
+            uploader.Post(new Uri(server.Url + "refused"), Report(second), r => { lock (handled) handled.Add(2); });
+
+            WaitFor(() => { lock (handled) return handled.Count == 2; });
+            Assert.Equal(new[] { 1, 2 }, handled.OrderBy(h => h));
+            Assert.Contains(server.Received, u => Carries(u, first.Id));
+            Assert.Contains(server.Received, u => Carries(u, second.Id));
+        }
+
+        static byte[] Report(Session session)
+        {
+            var stream = new MemoryStream();
+            new AnalyticsReport(Key, "1.2.3", DateTime.Now, new List<VersionComponent>(), new List<Session> { session }).ReportSession(new PayloadWriter(stream));
+            return stream.ToArray();
+        }
+
         static AnalyticsReport Read(AnalyticsPost post)
         {
             var report = new AnalyticsReport();

@@ -64,7 +64,7 @@ namespace Analytics
 
         public void ResetUploadUrl()
         {
-            m_platform = "http://data.analytics.example/aar.do";
+            m_platform = "https://data.analytics.example/aar.do";
             Logger.Log("Upload URL set to: " + m_platform);
         }
         
@@ -114,10 +114,9 @@ namespace Analytics
 
 
                         // When there is no stored session, or the current session is the active
-                        // one, the report is stamped with the current session's start time; in
-                        // both cases SessionTracker.Instance.CurrentSession must be non-null or
-                        // the exception handler below catches the failure.
-                        if (adSegment == null || SessionTracker.Instance.CurrentSession.Id.Equals(Config.CurrentSessionId))
+                        // one, the report is stamped with the current session's start time; with
+                        // stored sessions and no current session, with the last stored one's.
+                        if (adSegment == null || (SessionTracker.Instance.CurrentSession != null && SessionTracker.Instance.CurrentSession.Id.Equals(Config.CurrentSessionId)))
                         {
                             timestamp = SessionTracker.Instance.CurrentSession.StartTime;
                         }
@@ -221,6 +220,8 @@ namespace Analytics
                         }
                     }
                 }
+                if (webresponse != null)
+                    webresponse.Close();
             }
         }
 
@@ -233,9 +234,9 @@ namespace Analytics
             bool networceTypeAvailable = DeviceProperties.TryGetDeviceProperty("NetworkType", out networkType);
             VersionComponent cellustarType;
             bool cellnetworceTypeAvailable = DeviceProperties.TryGetDeviceProperty("CellularNetworkType", out cellustarType);
-            // The network property is built from both lookups whether or not they succeeded,
-            // giving values like "wifi_none" joined with an underscore.
-            VersionComponent apiTypedSmartPayload = DeviceProperties.CreateProperty("network", networkType.Value + "_" + cellustarType.Value);
+            // The network property joins both lookups with an underscore, giving values like
+            // "wifi_none"; a lookup that failed counts as "none".
+            VersionComponent apiTypedSmartPayload = DeviceProperties.CreateProperty("network", (networceTypeAvailable ? networkType.Value : "none") + "_" + (cellnetworceTypeAvailable ? cellustarType.Value : "none"));
 
             apiTypedSmartPayloads.Add(apiModelAsTyped);
             apiTypedSmartPayloads.Add(apiTypedSmartPayload);

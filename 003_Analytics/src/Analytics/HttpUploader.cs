@@ -6,20 +6,13 @@ using System.Net;
 namespace Analytics
 {
     /// <summary>
-    /// One uploader holds one payload and one handler. A second Post before the first finishes
-    /// replaces both, so the earlier request writes or reports the later data.
+    /// Each Post carries its own payload and handler through its callbacks, so posts may overlap.
     /// </summary>
     class HttpUploader
     {
-        private byte[] payload;
-        private ResponseHandler responseHandler;
-
         public void Post(Uri uri, byte[] data, ResponseHandler handler)
         {
             Logger.Log("httpPost(uri:" + uri.AbsoluteUri + ",data.length=" + data.Length);
-
-            this.payload = data;
-            this.responseHandler = handler;
 
             HttpWebRequest hwr = WebRequest.Create(uri) as HttpWebRequest;
             hwr.Method = "POST";
@@ -27,10 +20,10 @@ namespace Analytics
 
             // The request object travels as AsyncState so each callback can finish the same
             // request.
-            IAsyncResult result = hwr.BeginGetRequestStream(new AsyncCallback(OnRequestStream), hwr);
+            IAsyncResult result = hwr.BeginGetRequestStream(ar => OnRequestStream(ar, data, handler), hwr);
         }
 
-        void OnRequestStream(IAsyncResult asyncResult)
+        void OnRequestStream(IAsyncResult asyncResult, byte[] payload, ResponseHandler responseHandler)
         {
             try
             {
@@ -39,22 +32,22 @@ namespace Analytics
                 var hwr = (HttpWebRequest)asyncResult.AsyncState;
                 Stream s = hwr.EndGetRequestStream(asyncResult);
 
-                BinaryWriter bwrt = new BinaryWriter(s);
-                bwrt.Write(payload);
-                // Closing the writer also closes the request stream. The request is not sent until
-                // then, so this must come before BeginGetResponse.
-                bwrt.Close();
+                // Closing the writer also closes the request stream, also when the write fails. The
+                // request is not sent until then, so this must come before BeginGetResponse.
+                using (BinaryWriter bwrt = new BinaryWriter(s))
+                    bwrt.Write(payload);
 
                 Logger.Log("curl.Disabled.httpPost completed synchronous section, waiting for response...");
-                IAsyncResult result = hwr.BeginGetResponse(new AsyncCallback(OnResponse), hwr);
+                IAsyncResult result = hwr.BeginGetResponse(ar => OnResponse(ar, responseHandler), hwr);
             } catch (Exception e)
             {
-                // On this path the handler is never called, so the caller gets no callback at all.
+                // The handler gets null, as for a failed response.
                 Logger.Log(Logger.LogLevel.Error, "curl.Disabled.httpPost.beginGetRequestStreamCallback failed: " + e.StackTrace);
+                responseHandler(null);
             }
         }
 
-        void OnResponse(IAsyncResult asyncResult)
+        void OnResponse(IAsyncResult asyncResult, ResponseHandler responseHandler)
         {
             Logger.Log("curl.Disabled.httpPost.beginGetResponseCallback executing asynchronously...");
 
@@ -64,7 +57,7 @@ namespace Analytics
             try
             {
                 // For error statuses, EndGetResponse throws WebException, so response stays null
-                // and the handler gets null.
+                // and the handler gets null; the error response is closed here.
                 response = (HttpWebResponse)hwr.EndGetResponse(asyncResult) as HttpWebResponse;
                 if ((response != null) && (response.StatusCode == HttpStatusCode.OK))
                 {
@@ -74,6 +67,8 @@ namespace Analytics
                 }
             } catch (WebException e)
             {
+                if (e.Response != null)
+                    e.Response.Close();
                 Logger.Log("curl.Disabled.httpPost.beginGetResponseCallback failed: " + e.StackTrace);
             } catch (Exception e)
             {

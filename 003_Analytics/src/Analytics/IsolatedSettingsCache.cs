@@ -57,12 +57,15 @@ namespace Analytics
             T result;
             object obj = null;
 
-            if (cache.TryGetValue(key, out obj))
+            lock (cache)
             {
-                // A cached value of a different type throws InvalidCastException here. The catches
-                // below do not cover this cast.
-                result = (T)obj;
-                return result;
+                if (cache.TryGetValue(key, out obj))
+                {
+                    // A cached value of a different type throws InvalidCastException here. The
+                    // catches below do not cover this cast.
+                    result = (T)obj;
+                    return result;
+                }
             }
 
             try

@@ -221,20 +221,22 @@ namespace Analytics
                 }
                 else
                 {
-                    // FileMode.Create truncates an existing file, so each save fully replaces the
-                    // previous content.
+                    // The content is written to memory first: a failed write is only logged and
+                    // leaves the previous file as it was. FileMode.Create truncates an existing
+                    // file, so each save fully replaces the previous content.
+                    var buffer = new MemoryStream();
+                    try
+                    {
+                        data.ReportSession(new PayloadWriter(buffer));
+                    }
+                    catch (Exception e)
+                    {
+                        Logger.LogMessage(Logger.LogLevel.Error, "IsolatedStorageHelper.WriteFile() " + e.StackTrace);
+                        return;
+                    }
                     using (var stream = new IsolatedStorageFileStream(filepath, FileMode.Create, instance.FileSystem))
                     {
-                        // A failed write is only logged; the stream is still closed, so a partly
-                        // written or empty file can remain on disk.
-                        try
-                        {
-                            data.ReportSession(new PayloadWriter(stream));
-                        }
-                        catch (Exception e)
-                        {
-                            Logger.LogMessage(Logger.LogLevel.Error, "IsolatedStorageHelper.WriteFile() " + e.StackTrace);
-                        }
+                        buffer.WriteTo(stream);
                     }
                 }
             }
@@ -251,10 +253,13 @@ namespace Analytics
                 filepath = dirPath + "/" + filepath;                
             }
             
-            // Unlike the other file operations, this check and delete take no lock.
-            if (instance.FileSystem.FileExists(filepath))
+            // The check and delete take the same lock as the other file operations.
+            lock (typeof(IsolatedStorageHelper))
             {
-                instance.FileSystem.DeleteFile(filepath);
+                if (instance.FileSystem.FileExists(filepath))
+                {
+                    instance.FileSystem.DeleteFile(filepath);
+                }
             }
             
         }

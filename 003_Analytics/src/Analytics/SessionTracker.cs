@@ -143,9 +143,9 @@ namespace Analytics
 				bool flag3 = sessionEvent == SessionTracker.SessionEvent.Start;
 				if (flag3)
 				{
-					// The network state is read on a separate thread and written into whichever
-					// session is current when it finishes.
-					new Thread(new ThreadStart(SessionTracker.instance.UpdateNetworkStatus)).Start();
+					// The network state is read on a separate thread and written, under the lock,
+					// into the session started here.
+					new Thread(new ParameterizedThreadStart(SessionTracker.instance.UpdateNetworkStatus)).Start(this.currentSession);
 					Config.CurrentSessionId = this.currentSession.Id;
 					Config.SessionContinueSeconds = 10;
 					Logger.Log(LocalizedText.GetString(5256) + this.currentSession.Id);
@@ -167,9 +167,13 @@ namespace Analytics
 			}
 		}
 
-		private void UpdateNetworkStatus()
+		private void UpdateNetworkStatus(object session)
 		{
-			SessionTracker.instance.CurrentSession.NetworkStatus = NetworkMonitor.GetNetworkStatus();
+			ConnectionState status = NetworkMonitor.GetNetworkStatus();
+			lock (this)
+			{
+				((Session)session).NetworkStatus = status;
+			}
 		}
 
 		private SessionTracker()
