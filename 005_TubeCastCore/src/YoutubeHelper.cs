@@ -60,7 +60,8 @@ namespace TubeCastCore
                 }
                 catch (Exception)
                 {
-                    return null;
+                    // The failure, a cancellation too, goes on to the caller as it is.
+                    throw;
                 }
 
             }

@@ -68,6 +68,14 @@ namespace Tests.TubeCastCore
         }
 
         [Fact]
+        public async Task RefusedConnectionReachesTheCallerAsItsOwnError()
+        {
+            m_Listener.Close();
+            using (HttpClient client = Client())
+                await Assert.ThrowsAsync<HttpRequestException>(() => client.GetAsync(m_Url + "plain"));
+        }
+
+        [Fact]
         public void OtherReplyPassesThroughUnchanged()
         {
             using (HttpClient client = Client())
