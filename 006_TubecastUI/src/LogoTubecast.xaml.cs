@@ -45,11 +45,12 @@ namespace TubecastUI {
 		protected override Size MeasureOverride(Size availableSize) {
 			// set Orientation
 			myPhoneApplicationPage oPage =
-				(myPhoneApplicationPage)this.Page();
+				this.Page() as myPhoneApplicationPage;
 
-			bool bIsLandscape = oPage.IsLandscape;
+			// With no host page (not attached yet, or in a popup) the portrait arrangement is used.
+			bool bIsLandscape = oPage != null && oPage.IsLandscape;
 			// A snapped and adapted page uses the portrait arrangement even when landscape.
-			if (oPage.IsSnappedAndAdapted == true) {
+			if (oPage != null && oPage.IsSnappedAndAdapted == true) {
 				bIsLandscape = false;
 			}
 			SetOrientation(bIsLandscape);

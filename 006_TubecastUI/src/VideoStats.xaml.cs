@@ -191,6 +191,10 @@ namespace TubecastUI
                                 }
                                 catch (Exception)
                                 {
+                                    Extended.MyBeginInvoke(this.Dispatcher, () =>
+                                    {
+                                        MyMessageBox.Show(LocalizedResources.ERROR_RETRY);
+                                    });
                                 }
                                 this.ShowProgress(false);
                             }).Start();
@@ -376,7 +380,12 @@ namespace TubecastUI
                                         }
                                     }
                                     catch (Exception)
-                                    { }
+                                    {
+                                        Extended.MyBeginInvoke(this.Dispatcher, () =>
+                                        {
+                                            this.ctlVoteUp.IsEnabled = this.ctlVoteDown.IsEnabled = true;
+                                        });
+                                    }
                                     // The progress indicator is hidden whether the request
                                     // succeeds, fails or throws. ShowProgress marshals the call to
                                     // the UI thread itself.
@@ -484,20 +493,30 @@ namespace TubecastUI
                         {
                             new Thread(() =>
                             {
-                                if (!this.MyYoutubeHelper.UnsubscribeToChannel(this.m_MySubscription.Subscription.Id, null))
+                                try
+                                {
+                                    if (!this.MyYoutubeHelper.UnsubscribeToChannel(this.m_MySubscription.Subscription.Id, null))
+                                    {
+                                        Extended.MyBeginInvoke(this.Dispatcher, () =>
+                                        {
+                                            MyMessageBox.Show(LocalizedResources.ERROR_RETRY);
+                                        });
+                                    }
+                                    else
+                                    {
+                                        // The cache entry is removed only after the server call
+                                        // succeeds, so a failed request leaves the local state as
+                                        // it was.
+                                        SubscriptionCacheHelper.Delete(this.m_MySubscription.Subscription);
+                                        this.ShowSubscribe(true);
+                                    }
+                                }
+                                catch (Exception)
                                 {
                                     Extended.MyBeginInvoke(this.Dispatcher, () =>
                                     {
                                         MyMessageBox.Show(LocalizedResources.ERROR_RETRY);
                                     });
-                                }
-                                else
-                                {
-                                    // The cache entry is removed only after the server call
-                                    // succeeds, so a failed request leaves the local state as it
-                                    // was.
-                                    SubscriptionCacheHelper.Delete(this.m_MySubscription.Subscription);
-                                    this.ShowSubscribe(true);
                                 }
                                 this.ShowProgress(false);
                             }).Start();

@@ -170,15 +170,24 @@ namespace TubecastUI
         }
 
         /// <summary>
-        /// Drops the reference without disposing the stream.
+        /// Closes the playback stream, so the recorded file can be replaced.
         /// </summary>
         public override void DisposeVideoPlayer()
         {
+            if (_isoVideoFile != null)
+            {
+                _isoVideoFile.Dispose();
+            }
             _isoVideoFile = null;
         }
 
         public override void DisposeVideoRecorder()
         {
+            if (_videoCaptureDevice != null)
+            {
+                _videoCaptureDevice.RecordingFailed -= OnCaptureFailed;
+                _videoCaptureDevice.Dispose();
+            }
             _videoCaptureDevice = null;
         }
     }

@@ -85,13 +85,15 @@ namespace TubecastUI
                 // Read the comment's address here on the UI thread. DataContext must not be
                 // touched from the background thread started below.
                 string urlComment = ((TubeCastCore.Comment)this.DataContext).IdURL.Value;
+                // So is the helper: Unloaded disposes and clears the field while the thread runs.
+                YoutubeHelper vYoutubeHelper = m_YoutubeHelper;
 
                 // The deletion runs on its own thread so the network call does not block the UI.
                 // Both outcomes go back through the Dispatcher before touching any element.
                 new Thread(new ThreadStart(() =>
                 {
 
-                    if (!m_YoutubeHelper.CommentDelete(urlComment))
+                    if (!vYoutubeHelper.CommentDelete(urlComment))
                     {
 
                         this.Dispatcher.MyBeginInvoke(() => { MyMessageBox.Show(Strings.LocalizedResources.ERROR_RETRY); });

@@ -1121,10 +1121,8 @@ namespace TubecastUI
                          try
                          {
                              int iTotalCount = mPivotBinding.Items != null ? mPivotBinding.Items.Count : 0;
-                             // This checks the pivot's current index, not the list's new one,
-                             // against the pivot count; a list index outside the pivot range can
-                             // reach the setter and is caught above.
-                             if (mPivotBinding.SelectedIndex < iTotalCount)
+                             // A list index outside the pivot range leaves the pivot as it is.
+                             if (mListboxBinding.SelectedIndex < iTotalCount)
                                  mPivotBinding.SelectedIndex = mListboxBinding.SelectedIndex;
                          }
                          catch (Exception ex)

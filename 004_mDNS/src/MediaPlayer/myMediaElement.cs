@@ -214,8 +214,8 @@ namespace MediaPlayer
 
 		/// <summary>
 		/// Reverses what UserControl_Loaded attaches: the background-audio registration, the Hold
-		/// handler and the frame's Obscured and Unobscured handlers. The RootVisual
-		/// MouseLeftButtonUp handler added in Loaded is not removed here.
+		/// handler, the frame's Obscured and Unobscured handlers and the RootVisual
+		/// MouseLeftButtonUp handler.
 		/// </summary>
 		protected override void DisposeUserControl()
 		{
@@ -229,6 +229,7 @@ namespace MediaPlayer
 			{
 				vPhoneApplicationFrame.Obscured -= RootFrame_Obscured;
 				vPhoneApplicationFrame.Unobscured -= RootFrame_Unobscured;
+				vPhoneApplicationFrame.MouseLeftButtonUp -= RootVisual_MouseLeftButtonUp;
 			}
 		}
 
@@ -339,6 +340,8 @@ namespace MediaPlayer
                 }
                 else
                 {
+                    // Removed first, so a control loaded again holds the handler once.
+                    Application.Current.RootVisual.MouseLeftButtonUp -= RootVisual_MouseLeftButtonUp;
                     Application.Current.RootVisual.MouseLeftButtonUp += new MouseButtonEventHandler(RootVisual_MouseLeftButtonUp);
 
                     // Assumes RootVisual is a PhoneApplicationFrame whose Content is a

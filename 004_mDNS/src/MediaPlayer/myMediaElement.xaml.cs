@@ -349,9 +349,9 @@ namespace MediaPlayer
                 }    
                 
 
-                // True only when the list is empty; the loading animation is started only if it is
-                // not already showing, so repeated calls do not restart it.
-                bool visible = vlistQuality.Count == 0;
+                // True when the list holds Auto alone, i.e. no stream yet; the loading animation is
+                // started only if it is not already showing, so repeated calls do not restart it.
+                bool visible = vlistQuality.Count <= 1;
                 if (visible && vmyMediaElement.ctlProgressDuringLoading.Visibility == System.Windows.Visibility.Collapsed)
                 {
                     vmyMediaElement.ctlProgressDuringLoading.BeginAnimation();
