@@ -64,7 +64,7 @@ namespace Analytics
 
         public void ResetUploadUrl()
         {
-            m_platform = "https://data.analytics.example/aar.do";
+            m_platform = C_AD_CAMPAIGN_COMPLETED_UPLOAD_URL;
             Logger.Log("Upload URL set to: " + m_platform);
         }
         
