@@ -54,8 +54,7 @@ namespace mDNS
                 // Two bytes from a fresh GUID seed the query ID.
                 List<byte> bytes = Guid.NewGuid().ToByteArray().Take(2).ToList();
                 // The largest value is 255 * 255 + 255 = 65280, so the cast to UInt16 never wraps.
-                UInt16 id = (UInt16)((bytes[0] * 255) + bytes[1]);
-                msg1.ID = id;
+                msg1.ID = (UInt16)((bytes[0] * 255) + bytes[1]);
                 // Only the first name is queried; an empty list throws here, and the outer catch
                 // swallows it.
                 Question question = new Question(listWhatToFind[0]);
