@@ -49,24 +49,24 @@ namespace mDNS
                     }
                 });
 
-                Message msg1 = new Message();
+                Message query = new Message();
 
                 // Two bytes from a fresh GUID seed the query ID.
                 List<byte> bytes = Guid.NewGuid().ToByteArray().Take(2).ToList();
                 // The largest value is 255 * 255 + 255 = 65280, so the cast to UInt16 never wraps.
-                msg1.ID = (UInt16)((bytes[0] * 255) + bytes[1]);
+                query.ID = (UInt16)((bytes[0] * 255) + bytes[1]);
                 // Only the first name is queried; an empty list throws here, and the outer catch
                 // swallows it.
                 Question question = new Question(listWhatToFind[0]);
                 question.Class = QClass.IN;
                 question.Type = QType.PTR;
-                msg1.Questions.Add(question);
+                query.Questions.Add(question);
                 CancellationTokenSource vCancellationTokenSource = new CancellationTokenSource();
                 MDnsClient vClient = new MDnsClient();
 
                 // The timeout is twice the requested time, so 5 seconds waits 10.
                 vClient.NetworkRequestAsync(
-                    msg1.GetBytes(), TimeSpan.FromSeconds(seconds * 2), 1, 0, evt, vCancellationTokenSource.Token,
+                    query.GetBytes(), TimeSpan.FromSeconds(seconds * 2), 1, 0, evt, vCancellationTokenSource.Token,
                     () =>
                     {
                         try
