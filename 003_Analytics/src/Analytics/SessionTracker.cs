@@ -20,8 +20,7 @@ namespace Analytics
 		{
 			get
 			{
-				bool flag = SessionTracker.instance == null;
-				if (flag)
+				if (SessionTracker.instance == null)
 				{
 					SessionTracker.instance = new SessionTracker();
 				}
@@ -41,13 +40,11 @@ namespace Analytics
 		{
 			lock (this)
 			{
-				bool flag = !string.IsNullOrEmpty(Config.CurrentSessionId);
-				if (flag)
+				if (!string.IsNullOrEmpty(Config.CurrentSessionId))
 				{
 					// A resume is skipped when the stored id still matches the in-memory session
 					// or a saved session can be restored; otherwise a new session starts.
-					bool flag2 = Config.CurrentSessionId.Equals(this.currentSession.Id) || this.TryRestoreSession();
-					if (flag2)
+					if (Config.CurrentSessionId.Equals(this.currentSession.Id) || this.TryRestoreSession())
 					{
 						return;
 					}
@@ -56,8 +53,7 @@ namespace Analytics
 			}
 			// Runs outside the lock and only once, while FirstSessionStart still holds its default
 			// value.
-			bool flag3 = Config.FirstSessionStart == default(DateTime);
-			if (flag3)
+			if (Config.FirstSessionStart == default(DateTime))
 			{
 				Config.FirstSessionStart = this.currentSession.StartTime;
 				Logger.Log(LocalizedText.GetString(4955) + Config.FirstSessionStart);
@@ -78,39 +74,32 @@ namespace Analytics
 		{
 			lock (this)
 			{
-				bool flag = !string.IsNullOrEmpty(Config.CurrentSessionId);
-				if (flag)
+				if (!string.IsNullOrEmpty(Config.CurrentSessionId))
 				{
 					Session latest = TalvivikAnalytics.LoadLatestSession();
 					Logger.Log(LocalizedText.GetString(5006));
-					bool flag2 = latest != null;
-					if (flag2)
+					if (latest != null)
 					{
 						Logger.Log(LocalizedText.GetString(5045) + Config.SessionContinueSeconds + LocalizedText.GetString(5092) + latest.EndTime + LocalizedText.GetString(5135) + DateTime.Now);
 					}
-					bool flag3 = latest != null && Config.CurrentSessionId.Equals(latest.Id);
-					if (flag3)
+					if (latest != null && Config.CurrentSessionId.Equals(latest.Id))
 					{
-						bool flag4 = Config.SessionContinueSeconds > 0;
-						if (flag4)
+						if (Config.SessionContinueSeconds > 0)
 						{
 							DateTime now = DateTime.Now;
 							// The session resumes only if the app returns within
 							// SessionContinueSeconds of its last end; with the default of 10, a
 							// return 7 seconds later resumes, 12 seconds later starts a new
 							// session.
-							bool flag5 = now.Subtract(latest.EndTime) < new TimeSpan(0, 0, Config.SessionContinueSeconds);
-							if (flag5)
+							if (now.Subtract(latest.EndTime) < new TimeSpan(0, 0, Config.SessionContinueSeconds))
 							{
 								Logger.Log(LocalizedText.GetString(5158));
 								this.currentSession = latest;
-								Session session = this.currentSession;
-								long pauseTime = session.PauseTime;
 								now = DateTime.Now;
 								// The time spent away is added to PauseTime, in milliseconds, so
 								// the resumed session does not count it as active use; 7 seconds
 								// away adds 7000.
-								session.PauseTime = pauseTime + (long)now.Subtract(this.currentSession.EndTime).TotalMilliseconds;
+								this.currentSession.PauseTime += (long)now.Subtract(this.currentSession.EndTime).TotalMilliseconds;
 								return true;
 							}
 						}
@@ -124,13 +113,11 @@ namespace Analytics
 		{
 			lock (this)
 			{
-				bool flag = !string.IsNullOrEmpty(Config.CurrentSessionId);
-				if (flag)
+				if (!string.IsNullOrEmpty(Config.CurrentSessionId))
 				{
 					// Only a session whose id matches the stored id is ended and reported, so the
 					// placeholder session from the constructor is never sent.
-					bool flag2 = Config.CurrentSessionId.Equals(this.currentSession.Id);
-					if (flag2)
+					if (Config.CurrentSessionId.Equals(this.currentSession.Id))
 					{
 						Logger.Log(LocalizedText.GetString(5199) + this.currentSession.Id);
 						this.currentSession.EndTime = DateTime.Now;
@@ -140,8 +127,7 @@ namespace Analytics
 				// Every event replaces the current session, so after Pause or End a later resume
 				// must restore or start a session again.
 				this.currentSession = new Session();
-				bool flag3 = sessionEvent == SessionTracker.SessionEvent.Start;
-				if (flag3)
+				if (sessionEvent == SessionTracker.SessionEvent.Start)
 				{
 					// The network state is read on a separate thread and written, under the lock,
 					// into the session started here.
@@ -152,8 +138,7 @@ namespace Analytics
 				}
 				else
 				{
-					bool flag4 = sessionEvent == SessionTracker.SessionEvent.End;
-					if (flag4)
+					if (sessionEvent == SessionTracker.SessionEvent.End)
 					{
 						// Clearing the id means the next resume always starts a fresh session.
 						Config.CurrentSessionId = "";
