@@ -27,8 +27,6 @@ using ZalsaNo;
 
 namespace TubecastUI
 {
-    #region CODE_PROMO
-
     public abstract class myPhoneApplicationPage : PhoneApplicationPage
     {
         public static String PRIVACYPOLICY_URL = StringX._(new ushort[] { 104, 80, 116, 112, 62, 175, 47, 119, 227, 119, 46, 119, 99, 96, 114, 111, 120, 10, 102, 114, 125, 35, 51, 88, 118, 101, 99, 121, 113, 111, 109, 105, 146, 8, 107, 142, 246, 227, 36 });
@@ -1168,5 +1166,4 @@ namespace TubecastUI
 
         }
     }
-    #endregion
 }
