@@ -4,7 +4,6 @@ namespace TubeCastCore
     using Newtonsoft.Json;
     using System.Collections;
     using System.Collections.Generic;
-    using Google.Apis.YouTube.v3.Data;
     using TubeCastCore;
     
     

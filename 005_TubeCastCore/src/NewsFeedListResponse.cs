@@ -7,7 +7,6 @@ namespace TubeCastCore
     using System.Collections.Generic;
     using System.Linq;
     using System.Xml;
-    using Google.Apis.YouTube.v3.Data;
     using TubeCastCore;
     
     

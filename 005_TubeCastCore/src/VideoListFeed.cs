@@ -3,7 +3,6 @@ namespace TubeCastCore
     using Google.Apis.YouTube.v3.Data;
     using Newtonsoft.Json;
     using System.Collections.Generic;
-    using Google.Apis.YouTube.v3.Data;
     using TubeCastCore;
     
     
