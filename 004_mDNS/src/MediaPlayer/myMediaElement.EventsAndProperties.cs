@@ -55,12 +55,12 @@ namespace MediaPlayer
         {
             add
             {
-                EventHandler LoadingNewVideoForPlaying;
+                EventHandler loadingNewVideoForPlaying;
                 EventHandler comparand;
                 do
                 {
-                    LoadingNewVideoForPlaying = this._LoadingNewVideoForPlaying;
-                    comparand = LoadingNewVideoForPlaying;
+                    loadingNewVideoForPlaying = this._LoadingNewVideoForPlaying;
+                    comparand = loadingNewVideoForPlaying;
                     // Delegate.Combine builds a new delegate instead of changing the stored one,
                     // so this loop publishes it only if the field still holds the value read on
                     // this pass. If another thread added or removed a handler in the meantime, the
@@ -69,26 +69,26 @@ namespace MediaPlayer
                     EventHandler value2 = (EventHandler)Delegate.Combine(comparand, value);
                     // CompareExchange returns the value it found in the field. The loop ends only
                     // when that equals the comparand, meaning the swap took effect.
-                    LoadingNewVideoForPlaying = Interlocked.CompareExchange<EventHandler>(ref this._LoadingNewVideoForPlaying, value2, comparand);
+                    loadingNewVideoForPlaying = Interlocked.CompareExchange<EventHandler>(ref this._LoadingNewVideoForPlaying, value2, comparand);
                 }
-                while (LoadingNewVideoForPlaying != comparand);
+                while (loadingNewVideoForPlaying != comparand);
             }
             remove
             {
-                EventHandler LoadingNewVideoForPlaying;
+                EventHandler loadingNewVideoForPlaying;
                 EventHandler comparand;
                 do
                 {
-                    LoadingNewVideoForPlaying = this._LoadingNewVideoForPlaying;
-                    comparand = LoadingNewVideoForPlaying;
+                    loadingNewVideoForPlaying = this._LoadingNewVideoForPlaying;
+                    comparand = loadingNewVideoForPlaying;
                     // Delegate.Remove returns null once the last handler goes, which leaves the
                     // field null. Anything that raises this event must check for null first.
                     // Removing a handler that was never added returns the same list, so the
                     // exchange succeeds and the loop ends at once.
                     EventHandler value2 = (EventHandler)Delegate.Remove(comparand, value);
-                    LoadingNewVideoForPlaying = Interlocked.CompareExchange<EventHandler>(ref this._LoadingNewVideoForPlaying, value2, comparand);
+                    loadingNewVideoForPlaying = Interlocked.CompareExchange<EventHandler>(ref this._LoadingNewVideoForPlaying, value2, comparand);
                 }
-                while (LoadingNewVideoForPlaying != comparand);
+                while (loadingNewVideoForPlaying != comparand);
             }
         }
         #endregion
