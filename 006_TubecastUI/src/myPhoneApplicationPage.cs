@@ -193,7 +193,7 @@ namespace TubecastUI
                 // Element lookups are cached in statics after the first success; a null result is
                 // not cached and is tried again on the next access.
                 if (_GetMediaPlayerRoot == null)
-                    _GetMediaPlayerRoot = (myMediaElement)FindRootElement<myMediaElement>(StringX._(new ushort[] { 82, 75, 111, 116, 73, 229, 100, 105, 245, 80, 108, 97, 127, 103, 114 }));
+                    _GetMediaPlayerRoot = FindRootElement<myMediaElement>(StringX._(new ushort[] { 82, 75, 111, 116, 73, 229, 100, 105, 245, 80, 108, 97, 127, 103, 114 }));
                 return _GetMediaPlayerRoot;
             }
         }
