@@ -66,10 +66,10 @@ namespace MediaPlayer
                     // this pass. If another thread added or removed a handler in the meantime, the
                     // exchange fails and the loop retries with the fresh value, so no subscription
                     // is lost.
-                    EventHandler value2 = (EventHandler)Delegate.Combine(comparand, value);
+                    EventHandler newValue = (EventHandler)Delegate.Combine(comparand, value);
                     // CompareExchange returns the value it found in the field. The loop ends only
                     // when that equals the comparand, meaning the swap took effect.
-                    loadingNewVideoForPlaying = Interlocked.CompareExchange<EventHandler>(ref this._LoadingNewVideoForPlaying, value2, comparand);
+                    loadingNewVideoForPlaying = Interlocked.CompareExchange<EventHandler>(ref this._LoadingNewVideoForPlaying, newValue, comparand);
                 }
                 while (loadingNewVideoForPlaying != comparand);
             }
@@ -85,8 +85,8 @@ namespace MediaPlayer
                     // field null. Anything that raises this event must check for null first.
                     // Removing a handler that was never added returns the same list, so the
                     // exchange succeeds and the loop ends at once.
-                    EventHandler value2 = (EventHandler)Delegate.Remove(comparand, value);
-                    loadingNewVideoForPlaying = Interlocked.CompareExchange<EventHandler>(ref this._LoadingNewVideoForPlaying, value2, comparand);
+                    EventHandler newValue = (EventHandler)Delegate.Remove(comparand, value);
+                    loadingNewVideoForPlaying = Interlocked.CompareExchange<EventHandler>(ref this._LoadingNewVideoForPlaying, newValue, comparand);
                 }
                 while (loadingNewVideoForPlaying != comparand);
             }
@@ -147,8 +147,8 @@ namespace MediaPlayer
                 {
                     onPIPClick = this._OnPIPClick;
                     comparand = onPIPClick;
-                    EventHandler<EventArgs> value2 = (EventHandler<EventArgs>)Delegate.Combine(comparand, value);
-                    onPIPClick = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref this._OnPIPClick, value2, comparand);
+                    EventHandler<EventArgs> newValue = (EventHandler<EventArgs>)Delegate.Combine(comparand, value);
+                    onPIPClick = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref this._OnPIPClick, newValue, comparand);
                 }
                 while (onPIPClick != comparand);
             }
@@ -160,8 +160,8 @@ namespace MediaPlayer
                 {
                     onPIPClick = this._OnPIPClick;
                     comparand = onPIPClick;
-                    EventHandler<EventArgs> value2 = (EventHandler<EventArgs>)Delegate.Remove(comparand, value);
-                    onPIPClick = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref this._OnPIPClick, value2, comparand);
+                    EventHandler<EventArgs> newValue = (EventHandler<EventArgs>)Delegate.Remove(comparand, value);
+                    onPIPClick = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref this._OnPIPClick, newValue, comparand);
                 }
                 while (onPIPClick != comparand);
             }
@@ -188,8 +188,8 @@ namespace MediaPlayer
                     // The cast is needed because Delegate.Combine returns the base Delegate type.
                     // It only holds while every subscriber is a BoolEventHandler<EventArgs>, which
                     // the event's type enforces.
-                    BoolEventHandler<EventArgs> value2 = (BoolEventHandler<EventArgs>)Delegate.Combine(comparand, value);
-                    playClick = Interlocked.CompareExchange<BoolEventHandler<EventArgs>>(ref this._PlayClick, value2, comparand);
+                    BoolEventHandler<EventArgs> newValue = (BoolEventHandler<EventArgs>)Delegate.Combine(comparand, value);
+                    playClick = Interlocked.CompareExchange<BoolEventHandler<EventArgs>>(ref this._PlayClick, newValue, comparand);
                 }
                 while (playClick != comparand);
             }
@@ -201,8 +201,8 @@ namespace MediaPlayer
                 {
                     playClick = this._PlayClick;
                     comparand = playClick;
-                    BoolEventHandler<EventArgs> value2 = (BoolEventHandler<EventArgs>)Delegate.Remove(comparand, value);
-                    playClick = Interlocked.CompareExchange<BoolEventHandler<EventArgs>>(ref this._PlayClick, value2, comparand);
+                    BoolEventHandler<EventArgs> newValue = (BoolEventHandler<EventArgs>)Delegate.Remove(comparand, value);
+                    playClick = Interlocked.CompareExchange<BoolEventHandler<EventArgs>>(ref this._PlayClick, newValue, comparand);
                 }
                 while (playClick != comparand);
             }
@@ -232,8 +232,8 @@ namespace MediaPlayer
                 {
                     mediaOpened = this._MediaOpened;
                     comparand = mediaOpened;
-                    EventHandler value2 = (EventHandler)Delegate.Combine(comparand, value);
-                    mediaOpened = Interlocked.CompareExchange<EventHandler>(ref this._MediaOpened, value2, comparand);
+                    EventHandler newValue = (EventHandler)Delegate.Combine(comparand, value);
+                    mediaOpened = Interlocked.CompareExchange<EventHandler>(ref this._MediaOpened, newValue, comparand);
                 }
                 while (mediaOpened != comparand);
             }
@@ -245,8 +245,8 @@ namespace MediaPlayer
                 {
                     mediaOpened = this._MediaOpened;
                     comparand = mediaOpened;
-                    EventHandler value2 = (EventHandler)Delegate.Remove(comparand, value);
-                    mediaOpened = Interlocked.CompareExchange<EventHandler>(ref this._MediaOpened, value2, comparand);
+                    EventHandler newValue = (EventHandler)Delegate.Remove(comparand, value);
+                    mediaOpened = Interlocked.CompareExchange<EventHandler>(ref this._MediaOpened, newValue, comparand);
                 }
                 while (mediaOpened != comparand);
             }
