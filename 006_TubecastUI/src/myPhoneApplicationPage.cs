@@ -76,9 +76,7 @@ namespace TubecastUI
         {
             get
             {
-                PageOrientation cLastOrientation = Orientation;
-                Boolean bIsLandscape = (OrientationHelper.GetOrientationBase(cLastOrientation) == PageOrientation.Landscape);
-                return bIsLandscape;
+                return (OrientationHelper.GetOrientationBase(Orientation) == PageOrientation.Landscape);
             }
         }
 
@@ -97,8 +95,7 @@ namespace TubecastUI
         {
             get
             {
-                Boolean bIsLandscape = IsLandscape;
-                if (bIsLandscape)
+                if (IsLandscape)
                     if (mLastAvailableSize.Width > 0)
                         if (mLastAvailableSize.Width <= SNAP_MAX2)
                             return true;
@@ -108,10 +105,7 @@ namespace TubecastUI
 
         public void TriggerOrientationAndAdaptLayer(Size availableSize)
         {
-            Boolean bIsLandscape = IsLandscape;
-
-            PageOrientation cLastOrientation = Orientation;
-            TriggerOrientationApply(cLastOrientation);
+            TriggerOrientationApply(Orientation);
 
             UpdateMediaElementPosition(availableSize);
         }
@@ -369,8 +363,7 @@ namespace TubecastUI
                             Size cRealDesiredSizeScreenLand = vRoot.DesiredSize;
                             // Render and desired sizes can differ before layout settles, so each
                             // axis takes the larger of the two.
-                            Size cRealSizeScreenLand = new Size(Math.Max(cRalRenderSizeScreenLand.Width, cRealDesiredSizeScreenLand.Width), Math.Max(vRoot.RenderSize.Height, vRoot.DesiredSize.Height));
-                            cRealSizeScreen = cRealSizeScreenLand;
+                            cRealSizeScreen = new Size(Math.Max(cRalRenderSizeScreenLand.Width, cRealDesiredSizeScreenLand.Width), Math.Max(vRoot.RenderSize.Height, vRoot.DesiredSize.Height));
                         }
                         Size cRealSizeScreenAdapted = new Size();
                         // The longer side becomes the width in landscape and the height in
@@ -440,8 +433,7 @@ namespace TubecastUI
                         {
                             Size cRalRenderSizeScreenLand = vRoot.RenderSize;
                             Size cRealDesiredSizeScreenLand = vRoot.DesiredSize;
-                            Size cRealSizeScreenLand = new Size(Math.Max(cRalRenderSizeScreenLand.Width, cRealDesiredSizeScreenLand.Width), Math.Max(vRoot.RenderSize.Height, vRoot.DesiredSize.Height));
-                            cRealSizeScreen = cRealSizeScreenLand;
+                            cRealSizeScreen = new Size(Math.Max(cRalRenderSizeScreenLand.Width, cRealDesiredSizeScreenLand.Width), Math.Max(vRoot.RenderSize.Height, vRoot.DesiredSize.Height));
                         }
                         Size cRealSizeScreenAdapted = new Size();
                         cRealSizeScreenAdapted.Width = bIsLandscape ? Math.Max(cRealSizeScreen.Width, cRealSizeScreen.Height) : Math.Min(cRealSizeScreen.Width, cRealSizeScreen.Height);
@@ -671,7 +663,6 @@ namespace TubecastUI
 
         protected override void OnNavigatedTo(NavigationEventArgs e)
         {
-            NavigationMode cNavigationMode = e.NavigationMode;
             Uri = this.NavigationService.CurrentSource;
             base.OnNavigatedTo(e);
             BindControlEvents();
@@ -823,8 +814,7 @@ namespace TubecastUI
             public bool Equals(FieldInfo x, FieldInfo y)
             {
                 //Check whether the objects have the same type.
-                Boolean b = (x.DeclaringType == y.DeclaringType) && (x.Name == y.Name);
-                return b;
+                return (x.DeclaringType == y.DeclaringType) && (x.Name == y.Name);
             }
 
             // If Equals() returns true for a pair of objects 
