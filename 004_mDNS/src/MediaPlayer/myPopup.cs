@@ -124,11 +124,11 @@ namespace MediaPlayer
             {
                 myPopup vPopup = (myPopup)d;
 
-                bool IsOpen = (bool)e.NewValue;
+                bool bIsOpen = (bool)e.NewValue;
 
                 Grid vRootPopup = (!vPopup.IsInCharmBar) ? myPopup.GetGridPopupRoot : vPopup.GetGridPopupRootInCharmBar;
 
-                if (IsOpen)
+                if (bIsOpen)
                 {
                     // Opening waits for every other open popup to finish its close animation
                     // before its own content is swapped in, so two panels never share the popup
@@ -471,21 +471,21 @@ namespace MediaPlayer
         {
             Grid GridRoot = null;
             Grid GridRootPopup = null;
-            Grid GridPopupRootVoile = null;
+            Grid GridVoile = null;
             if (vPopupInCharmBar != null && !vPopupInCharmBar.IsInCharmBar)
             {
                 GridRoot = myPopup.GetGridRoot;
                 GridRootPopup = myPopup.GetGridPopupRoot;
-                GridPopupRootVoile = myPopup.GridPopupRootVoile;
+                GridVoile = myPopup.GridPopupRootVoile;
             }
             else if (vPopupInCharmBar != null)
             {
                 GridRoot = vPopupInCharmBar.GetGridRootInCharmBar;
                 GridRootPopup = vPopupInCharmBar.GetGridPopupRootInCharmBar;
-                GridPopupRootVoile = vPopupInCharmBar.GridPopupRootVoileInCharmBar;
+                GridVoile = vPopupInCharmBar.GridPopupRootVoileInCharmBar;
             }
 
-            if (GridRoot != null && GridRootPopup != null && GridPopupRootVoile != null)
+            if (GridRoot != null && GridRootPopup != null && GridVoile != null)
             {
                 // Projection and transform objects are created once, on first use, so the
                 // animations have a target object. Later calls reuse them.
@@ -501,7 +501,7 @@ namespace MediaPlayer
                 Storyboard sb = new Storyboard();
                 Duration duration = new Duration(TimeSpan.FromMilliseconds(200));
                 DoubleAnimation opacityAnimation = new DoubleAnimation();
-                Storyboard.SetTarget(opacityAnimation, GridPopupRootVoile);
+                Storyboard.SetTarget(opacityAnimation, GridVoile);
                 opacityAnimation.Duration = duration;
                 // Backdrop fades 0 to 0.7 on open and 0.7 to 0 on close, so it never becomes fully
                 // opaque.
