@@ -560,9 +560,9 @@ namespace TubecastUI
             // GetRootUI can return null, and this line then throws.
             cRootElement.Margin = vMarginCustom;
             // The Margin2 binding to the root margin is created only once per page instance.
-            if (!dada)
+            if (!bIsMargin2Bound)
             {
-                dada = true;
+                bIsMargin2Bound = true;
                 Binding b = new Binding()
                 {
                     Source = cRootElement,
@@ -574,7 +574,7 @@ namespace TubecastUI
             // The system tray shows only in portrait.
             SystemTray.IsVisible = !bIsLandscape;
         }
-        bool dada;
+        bool bIsMargin2Bound;
 
         public static readonly DependencyProperty Margin2Property = DependencyProperty.Register(StringX._(new ushort[] { 77, 69, 114, 103, 109, 238, 50 }),
             typeof(Thickness), typeof(myPhoneApplicationPage), new PropertyMetadata(default(Thickness), OnMargin2Changed));
