@@ -164,13 +164,13 @@ namespace MediaPlayer
                             // inside it instead, so whatever reads the transport still gets it.
                             if (vPopupFrameworkElement.Tag is UIHelper.DisposeTransport)
                             {
-                                ((UIHelper.DisposeTransport)vPopupFrameworkElement.Tag).Tag = (object)vPopup;
+                                ((UIHelper.DisposeTransport)vPopupFrameworkElement.Tag).Tag = vPopup;
                             }
                             else
                             {
-                                vPopupFrameworkElement.Tag = (object)vPopup;
+                                vPopupFrameworkElement.Tag = vPopup;
                             }
-                            vRootPopup.Children.Add((UIElement)vPopupFrameworkElement);
+                            vRootPopup.Children.Add(vPopupFrameworkElement);
 
                         }
                         vRootPopup.Visibility = System.Windows.Visibility.Visible;
