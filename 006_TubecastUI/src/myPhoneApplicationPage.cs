@@ -450,11 +450,11 @@ namespace TubecastUI
                         // With dRatioTry = 2 the compensation is a quarter of the player height,
                         // so Y = available height - h/2 - h/4 before margins; e.g. width 480 gives
                         // height 270, half 135, compensation 67.5, and Y = height - 202.5.
-                        Double dRandomRightMarginCompensation = (dVMediaElementHeight - dVMediaElementHeight / dRatioTry) / 2;
+                        Double dBottomMarginCompensation = (dVMediaElementHeight - dVMediaElementHeight / dRatioTry) / 2;
                         // This uses pAvailableSize, not cRealSizeScreen, so when no size was
                         // passed and the root grid was missing the offset starts from zero rather
                         // than from the frame size measured above.
-                        mTranslationMediaPlayerY = (pAvailableSize.Height - dVMediaElementHeight / dRatioTry - dRandomRightMarginCompensation);
+                        mTranslationMediaPlayerY = (pAvailableSize.Height - dVMediaElementHeight / dRatioTry - dBottomMarginCompensation);
 
                         {
                             // Top and bottom margins both shrink Y, so a custom margin from
@@ -464,8 +464,8 @@ namespace TubecastUI
 
                         // Same quarter-size compensation on the horizontal axis; e.g. width 480
                         // gives 120, so X = available width - 240 - 120 before margins.
-                        Double dRandomBottomMarginCompensation = (dVMediaElementWidth - dVMediaElementWidth / dRatioTry) / 2;
-                        mTranslationMediaPlayerX = (pAvailableSize.Width - dVMediaElementWidth / dRatioTry - dRandomBottomMarginCompensation);
+                        Double dRightMarginCompensation = (dVMediaElementWidth - dVMediaElementWidth / dRatioTry) / 2;
+                        mTranslationMediaPlayerX = (pAvailableSize.Width - dVMediaElementWidth / dRatioTry - dRightMarginCompensation);
                         {
                             mTranslationMediaPlayerX = mTranslationMediaPlayerX - (vMarginCustom.Right + vMarginCustom.Left);
                         }
