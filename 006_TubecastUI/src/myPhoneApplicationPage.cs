@@ -938,11 +938,11 @@ namespace TubecastUI
         }
         protected ApplicationBarMenuItem CreateAppBarmenuItem(String pText, EventHandler pClick, Object pSymbolRT = null, Boolean pAddToAppBar = true)
         {
-            ApplicationBarMenuItem pButton = new ApplicationBarMenuItem(pText);
-            pButton.Click += pClick;
+            ApplicationBarMenuItem pMenuItem = new ApplicationBarMenuItem(pText);
+            pMenuItem.Click += pClick;
             if (pAddToAppBar)
-                ApplicationBar.MenuItems.Add(pButton);
-            return pButton;
+                ApplicationBar.MenuItems.Add(pMenuItem);
+            return pMenuItem;
         }
 
         #endregion
