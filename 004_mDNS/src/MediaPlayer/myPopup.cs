@@ -58,9 +58,8 @@ namespace MediaPlayer
             if (IsAnyOpenedPopup(this))
             {
                 Grid vRootPopup = (this.IsInCharmBar) ? this.GetGridPopupRootInCharmBar : GetGridPopupRoot;
-                UIElement vPopupToDismissElmt = vRootPopup.Children[1];
 
-                FrameworkElement vPopupToDismiss = vPopupToDismissElmt as FrameworkElement;
+                FrameworkElement vPopupToDismiss = vRootPopup.Children[1] as FrameworkElement;
                 if (vPopupToDismiss != null)
                 {
                     Point pointTouched = e.GetPosition(this);
@@ -299,8 +298,7 @@ namespace MediaPlayer
         {
             get
             {
-                UIElement vRootFrame = null;
-                return vRootFrame;
+                return null;
             }
         }
 
@@ -374,7 +372,6 @@ namespace MediaPlayer
             bool IsPopupOpened = false;
             try
             {
-                Grid GridPopupRootVoile2 = GridPopupRootVoile;
                 GridRootPopup = (vPopupInCharmBar != null && vPopupInCharmBar.IsInCharmBar) ? vPopupInCharmBar.GetGridPopupRootInCharmBar : GetGridPopupRoot;
                 if (GridRootPopup != null && GridRootPopup.Children != null)
                 {
