@@ -99,8 +99,7 @@ namespace TubecastUI
                 {
                     return 0;
                 }
-                double result = (likes_num_value * 5) / total;
-                return result;
+                return (likes_num_value * 5) / total;
             }
         }
 

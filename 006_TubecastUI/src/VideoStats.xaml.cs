@@ -137,8 +137,7 @@ namespace TubecastUI
         {
             if (!String.IsNullOrEmpty(this.IDVideo))
             {
-                bool bIsUserconnected = OAuthTokenHelper.IsUserLogged();
-                if (bIsUserconnected)//only if user connected
+                if (OAuthTokenHelper.IsUserLogged())//only if user connected
                 {
                     this.m_VideoRating = YoutubeCacheHelper.GetOneObjectByID<VideoRating>(YoutubeHelper.CST_PART_RATE_DEFAULT,this.IDVideo);
                     if (this.m_VideoRating == null)//from network
