@@ -20,6 +20,6 @@ namespace mDNS
         /// <summary>
         /// Reads a response from tbe provided bytes
         /// </summary>
-        TResponse GetResponse(byte[] requestBytes);
+        TResponse GetResponse(byte[] responseBytes);
     }
 }

@@ -78,25 +78,25 @@ namespace mDNS
         /// <summary>
         /// Reads a message; bytes that end too early throw
         /// </summary>
-        public Message GetResponse(byte[] requestBytes)
+        public Message GetResponse(byte[] responseBytes)
         {
             Message message = new Message();
             int offset = 0;
-            message.ID = ReadUInt16(requestBytes, ref offset);
+            message.ID = ReadUInt16(responseBytes, ref offset);
             offset += 2; // flags
-            int questions = ReadUInt16(requestBytes, ref offset);
-            int answers = ReadUInt16(requestBytes, ref offset);
-            int authorities = ReadUInt16(requestBytes, ref offset);
-            int additionals = ReadUInt16(requestBytes, ref offset);
+            int questions = ReadUInt16(responseBytes, ref offset);
+            int answers = ReadUInt16(responseBytes, ref offset);
+            int authorities = ReadUInt16(responseBytes, ref offset);
+            int additionals = ReadUInt16(responseBytes, ref offset);
             for (int i = 0; i < questions; i++)
             {
-                message.Questions.Add(Question.Read(requestBytes, ref offset));
+                message.Questions.Add(Question.Read(responseBytes, ref offset));
             }
             foreach ((List<Answer> section, int count) in new[] { (message.Answers, answers), (message.Authorities, authorities), (message.Additionals, additionals) })
             {
                 for (int i = 0; i < count; i++)
                 {
-                    section.Add(Answer.Read(requestBytes, ref offset));
+                    section.Add(Answer.Read(responseBytes, ref offset));
                 }
             }
             return message;
