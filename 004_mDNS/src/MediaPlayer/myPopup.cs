@@ -530,27 +530,27 @@ namespace MediaPlayer
                 transfTranslateXAnimation.To = bIsVisible ? -250 : -500;
                 Extended.SetTargetProperty(transfTranslateXAnimation, StringX._(new ushort[] { 40, 113, 73, 69, 104, 229, 109, 101, 250, 116, 46, 80, 116, 109, 106, 101, 99, 80, 105, 111, 60, 122, 111, 25, 80, 104, 97, 110, 100, 80, 115, 111, 155, 20, 38, 146, 235, 225, 38, 213, 218, 55, 46, 91, 208, 37, 201, 182, 83, 198, 41, 151, 237, 118 }));
                 sb.Children.Add(transfTranslateXAnimation);
-                ObjectAnimationUsingKeyFrames objanimation1 = new ObjectAnimationUsingKeyFrames();
-                Storyboard.SetTarget(objanimation1, GridRootPopup);
+                ObjectAnimationUsingKeyFrames rootPopupVisibilityAnimation = new ObjectAnimationUsingKeyFrames();
+                Storyboard.SetTarget(rootPopupVisibilityAnimation, GridRootPopup);
                 // On open, Visible is set at time zero so the entrance is seen. On close,
                 // Collapsed waits until the 200 ms fade has ended.
-                objanimation1.BeginTime = bIsVisible ? TimeSpan.Zero : duration.TimeSpan;
-                var kff1 = new DiscreteObjectKeyFrame();
-                kff1.KeyTime = KeyTime.FromTimeSpan(TimeSpan.Zero);
-                kff1.Value = bIsVisible ? Visibility.Visible : Visibility.Collapsed;
-                objanimation1.KeyFrames.Add(kff1);
-                Extended.SetTargetProperty(objanimation1, StringX._(new ushort[] { 40, 113, 73, 69, 104, 229, 109, 101, 250, 116, 46, 86, 111, 113, 105, 98, 105, 72, 105, 116, 43, 122 }));
-                sb.Children.Add(objanimation1);
-                ObjectAnimationUsingKeyFrames objanimation2 = new ObjectAnimationUsingKeyFrames();
+                rootPopupVisibilityAnimation.BeginTime = bIsVisible ? TimeSpan.Zero : duration.TimeSpan;
+                var rootPopupKeyFrame = new DiscreteObjectKeyFrame();
+                rootPopupKeyFrame.KeyTime = KeyTime.FromTimeSpan(TimeSpan.Zero);
+                rootPopupKeyFrame.Value = bIsVisible ? Visibility.Visible : Visibility.Collapsed;
+                rootPopupVisibilityAnimation.KeyFrames.Add(rootPopupKeyFrame);
+                Extended.SetTargetProperty(rootPopupVisibilityAnimation, StringX._(new ushort[] { 40, 113, 73, 69, 104, 229, 109, 101, 250, 116, 46, 86, 111, 113, 105, 98, 105, 72, 105, 116, 43, 122 }));
+                sb.Children.Add(rootPopupVisibilityAnimation);
+                ObjectAnimationUsingKeyFrames popupVisibilityAnimation = new ObjectAnimationUsingKeyFrames();
                 // The popup root must already have a child at index 1, or this indexer throws.
-                Storyboard.SetTarget(objanimation2, GridRootPopup.Children[1]);
-                objanimation2.BeginTime = bIsVisible ? TimeSpan.Zero : duration.TimeSpan;
-                var kff2 = new DiscreteObjectKeyFrame();
-                kff2.KeyTime = KeyTime.FromTimeSpan(TimeSpan.Zero);
-                kff2.Value = bIsVisible ? Visibility.Visible : Visibility.Collapsed;
-                objanimation2.KeyFrames.Add(kff2);
-                Extended.SetTargetProperty(objanimation2, StringX._(new ushort[] { 40, 113, 73, 69, 104, 229, 109, 101, 250, 116, 46, 86, 111, 113, 105, 98, 105, 72, 105, 116, 43, 122 }));
-                sb.Children.Add(objanimation2);
+                Storyboard.SetTarget(popupVisibilityAnimation, GridRootPopup.Children[1]);
+                popupVisibilityAnimation.BeginTime = bIsVisible ? TimeSpan.Zero : duration.TimeSpan;
+                var popupKeyFrame = new DiscreteObjectKeyFrame();
+                popupKeyFrame.KeyTime = KeyTime.FromTimeSpan(TimeSpan.Zero);
+                popupKeyFrame.Value = bIsVisible ? Visibility.Visible : Visibility.Collapsed;
+                popupVisibilityAnimation.KeyFrames.Add(popupKeyFrame);
+                Extended.SetTargetProperty(popupVisibilityAnimation, StringX._(new ushort[] { 40, 113, 73, 69, 104, 229, 109, 101, 250, 116, 46, 86, 111, 113, 105, 98, 105, 72, 105, 116, 43, 122 }));
+                sb.Children.Add(popupVisibilityAnimation);
                 if (!bIsVisible)
                 {
                     EventHandler vCompleted = null;
