@@ -148,14 +148,14 @@ namespace MediaPlayer
 				sIsHttpServerStarted = true;
 			}
 			this.InitializeComponent();
-			InputScope objInputScope = new InputScope();
+			InputScope vAirplayCodeInputScope = new InputScope();
 			// Both code boxes use the PostalCode input scope, which brings up a numeric-style
 			// keyboard for entering pairing and AirPlay codes.
-			objInputScope.Names.Add(new InputScopeName() { NameValue = InputScopeNameValue.PostalCode }); ;
-			InputScope objInputScope2 = new InputScope();
-			objInputScope2.Names.Add(new InputScopeName() { NameValue = InputScopeNameValue.PostalCode }); 
-			txtAirplayCode.InputScope = objInputScope;
-			txtPairingCode.InputScope = objInputScope2;
+			vAirplayCodeInputScope.Names.Add(new InputScopeName() { NameValue = InputScopeNameValue.PostalCode }); ;
+			InputScope vPairingCodeInputScope = new InputScope();
+			vPairingCodeInputScope.Names.Add(new InputScopeName() { NameValue = InputScopeNameValue.PostalCode }); 
+			txtAirplayCode.InputScope = vAirplayCodeInputScope;
+			txtPairingCode.InputScope = vPairingCodeInputScope;
 			this.ctlSlider.DataContext = this;
 			this.ctlVolume.DataContext = this;
 			vTextBlockStats.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 0, 0));
