@@ -123,8 +123,7 @@ namespace MediaPlayer
         static void OnTextCastChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             myMediaElement vmyMediaElement = (myMediaElement)d;
-            string vNewTextCast = (string)e.NewValue;
-            vmyMediaElement.txtNumberCast.Text = vNewTextCast;
+            vmyMediaElement.txtNumberCast.Text = (string)e.NewValue;
         }
 
         static void OnTextInsteadOfBtnPlayChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
