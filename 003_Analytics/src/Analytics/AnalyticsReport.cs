@@ -61,7 +61,7 @@ namespace Analytics
 		{
 			get
 			{
-				return 15;
+				return ProtocolVersionValue;
 			}
 		}
 
@@ -69,7 +69,7 @@ namespace Analytics
 		{
 			get
 			{
-				return 0;
+				return Reserved1Value;
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace Analytics
 		{
 			get
 			{
-				return 0L;
+				return ReservedLongValue;
 			}
 		}
 
@@ -85,7 +85,7 @@ namespace Analytics
 		{
 			get
 			{
-				return 0;
+				return Reserved2Value;
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace Analytics
 		{
 			get
 			{
-				return 9;
+				return RecordKindValue;
 			}
 		}
 
@@ -101,7 +101,7 @@ namespace Analytics
 		{
 			get
 			{
-				return 16;
+				return HeaderLengthValue;
 			}
 		}
 
@@ -145,7 +145,7 @@ namespace Analytics
 		{
 			get
 			{
-				return 0;
+				return Reserved3Value;
 			}
 		}
 
