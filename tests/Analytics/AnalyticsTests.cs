@@ -103,7 +103,7 @@ namespace Tests.Analytics
             Assert.Equal(report.TimeStamp, read.TimeStamp);
             Assert.Equal(report.APIKey, read.APIKey);
             Assert.Equal(report.AppVersion, read.AppVersion);
-            Assert.Equal(report.DrariVo, read.DrariVo);
+            Assert.Equal(report.ReportId, read.ReportId);
             Assert.Equal(report.InitialTimeStamp, read.InitialTimeStamp);
             Assert.Equal(report.SessionTimeStamp, read.SessionTimeStamp);
             var readProperty = Assert.Single(read.Properties);

@@ -42,7 +42,7 @@ namespace Analytics
 			AppVersion = appVersion;
 			// Built before Properties is assigned; BuildReportId ignores its argument and reads
 			// DeviceProperties directly.
-			DrariVo = BuildReportId(properties);
+			ReportId = BuildReportId(properties);
 			InitialTimeStamp = Config.FirstSessionStart;
 			// The session time is taken from the last session in the list, not the earliest; with
 			// a null or empty list the caller's sessionStart is used instead.
@@ -149,7 +149,7 @@ namespace Analytics
 			}
 		}
 
-		public string DrariVo
+		public string ReportId
 		{
 			get
 			{
@@ -211,7 +211,7 @@ namespace Analytics
 
 		/// <summary>
 		/// Reads fields in exactly the order ReportSession writes them; the six leading header
-		/// values and the value before DrariVo are read and discarded, so any change to the write
+		/// values and the value before ReportId are read and discarded, so any change to the write
 		/// order must be mirrored here or every later field is misread.
 		/// </summary>
 		public void ReportError(ErrorReport reader)
@@ -227,7 +227,7 @@ namespace Analytics
 			APIKey = reader.ReadString();
 			AppVersion = reader.ReadString();
 			reader.ReadUInt16();
-			DrariVo = reader.ReadString();
+			ReportId = reader.ReadString();
 			InitialTimeStamp = reader.ReadDateTime();
 			SessionTimeStamp = reader.ReadDateTime();
 			Properties = reader.ReadList<VersionComponent>();
@@ -251,10 +251,10 @@ namespace Analytics
 			writer.WriteDateTime(TimeStamp);
 			writer.Write(APIKey);
 			writer.Write(AppVersion);
-			// Reserved3 sits between AppVersion and DrariVo, not in the header block, so its
+			// Reserved3 sits between AppVersion and ReportId, not in the header block, so its
 			// position here must stay fixed.
 			writer.Write(Reserved3);
-			writer.Write(DrariVo);
+			writer.Write(ReportId);
 			writer.WriteDateTime(InitialTimeStamp);
 			writer.WriteDateTime(SessionTimeStamp);
 			writer.WriteList<VersionComponent>(Properties);
