@@ -151,7 +151,7 @@ namespace TubeCastCore
                             video.Snippet.PublishedAt = new DateTime?(dateTime);
                         }
                     }
-                    catch (Exception exception)
+                    catch (Exception)
                     {
                     }
                     video.Snippet.PublishedAtRaw = item.Published.Value;
@@ -259,7 +259,7 @@ namespace TubeCastCore
                             _mySearchResult.Snippet.PublishedAt = new DateTime?(dateTime);
                         }
                     }
-                    catch (Exception exception)
+                    catch (Exception)
                     {
                     }
                     _mySearchResult.Snippet.PublishedAtRaw = i.Published.Value;
@@ -360,7 +360,7 @@ namespace TubeCastCore
                             _mySearchResult.Snippet.PublishedAt = new DateTime?(dateTime);
                         }
                     }
-                    catch (Exception exception)
+                    catch (Exception)
                     {
                     }
                     _mySearchResult.Snippet.PublishedAtRaw = i.Published.Value;
@@ -458,7 +458,7 @@ namespace TubeCastCore
                             _mySearchResult.Snippet.PublishedAt = new DateTime?(dateTime);
                         }
                     }
-                    catch (Exception exception)
+                    catch (Exception)
                     {
                     }
                     _mySearchResult.Snippet.PublishedAtRaw = i.Published.Value;
