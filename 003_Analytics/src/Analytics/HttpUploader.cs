@@ -20,7 +20,7 @@ namespace Analytics
 
             // The request object travels as AsyncState so each callback can finish the same
             // request.
-            IAsyncResult result = hwr.BeginGetRequestStream(ar => OnRequestStream(ar, data, handler), hwr);
+            hwr.BeginGetRequestStream(ar => OnRequestStream(ar, data, handler), hwr);
         }
 
         void OnRequestStream(IAsyncResult asyncResult, byte[] payload, ResponseHandler responseHandler)
@@ -38,7 +38,7 @@ namespace Analytics
                     bwrt.Write(payload);
 
                 Logger.Log("curl.Disabled.httpPost completed synchronous section, waiting for response...");
-                IAsyncResult result = hwr.BeginGetResponse(ar => OnResponse(ar, responseHandler), hwr);
+                hwr.BeginGetResponse(ar => OnResponse(ar, responseHandler), hwr);
             } catch (Exception e)
             {
                 // The handler gets null, as for a failed response.
@@ -58,7 +58,7 @@ namespace Analytics
             {
                 // For error statuses, EndGetResponse throws WebException, so response stays null
                 // and the handler gets null; the error response is closed here.
-                response = (HttpWebResponse)hwr.EndGetResponse(asyncResult) as HttpWebResponse;
+                response = (HttpWebResponse)hwr.EndGetResponse(asyncResult);
                 if ((response != null) && (response.StatusCode == HttpStatusCode.OK))
                 {
                     Logger.Log("curl.Disabled.httpPost.beginGetResponseCallback got 200 OK response");
