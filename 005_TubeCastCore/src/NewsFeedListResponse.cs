@@ -39,9 +39,8 @@ namespace TubeCastCore
                 {
                     // Only the first link that carries an entry list is used. The links after it
                     // are ignored even if this one's list is empty.
-                    Link link1 = item.Links.FirstOrDefault<Link>((Link a) => a.Items != null);
-                    link = link1;
-                    if (link1 != null && link.Items.Count > 0)
+                    link = item.Links.FirstOrDefault<Link>((Link a) => a.Items != null);
+                    if (link != null && link.Items.Count > 0)
                     {
                         // From here on, every field is read from the embedded entry instead of the
                         // outer one.
@@ -297,11 +296,8 @@ namespace TubeCastCore
                 if (i.Title != null)
                 {
                     // The entry title is used as both the channel title and the result title.
-                    SearchResultSnippet snippet = _mySearchResult.Snippet;
-                    string _t = i.Title.Value;
-                    string _t1 = _t;
-                    snippet.ChannelTitle = _t;
-                    _mySearchResult.Snippet.Title = _t1;
+                    _mySearchResult.Snippet.ChannelTitle = i.Title.Value;
+                    _mySearchResult.Snippet.Title = i.Title.Value;
                 }
                 VideoContentDetails videoContentDetail = new VideoContentDetails();
                 _mySearchResult.ContentDetails = videoContentDetail;
