@@ -29,7 +29,7 @@ namespace Analytics
         private AppReporter()
         {
           
-            m_platform = "https://data.analytics.example/aar.do";
+            m_platform = C_AD_CAMPAIGN_COMPLETED_UPLOAD_URL;
 
             // Three minutes: hours 0, minutes 3, seconds 0.
             m_minimumPostInterval = new TimeSpan(0, 0, 3, 0);
