@@ -6,18 +6,18 @@ using System.Text.RegularExpressions;
 
 namespace TubeCastCore
 {
-    public class StringValue3
+    public class TextRun
     {
         [JsonProperty("text")]
         public virtual string Value { get; set; }
     }
 
-    public class StringValue2
+    public class RunsText
     {
         [JsonProperty("item_type")]
         public virtual string ItemType { get; set; }
         [JsonProperty("runs")]
-        public virtual IList<StringValue3> Values { get; set; }
+        public virtual IList<TextRun> Values { get; set; }
     }
 
     public class ThumbnailInfo
@@ -41,23 +41,23 @@ namespace TubeCastCore
         [JsonProperty("endpoint")]
         public virtual EndPoint EndPoint { get; set; }
         [JsonProperty("title")]
-        public virtual StringValue2 Title { get; set; }
+        public virtual RunsText Title { get; set; }
         [JsonProperty("thumbnail_info")]
         public virtual ThumbnailInfo ThumbnailInfo { get; set; }
         [JsonProperty("subscriber_count")]
-        public virtual StringValue2 SubscriberCount { get; set; }
+        public virtual RunsText SubscriberCount { get; set; }
         [JsonProperty("video_count")]
-        public virtual StringValue2 VideoCount { get; set; }
+        public virtual RunsText VideoCount { get; set; }
         [JsonProperty("encrypted_id")]
         public virtual string Id { get; set; }
         [JsonProperty("length")]
-        public virtual StringValue2 Duration { get; set; }
+        public virtual RunsText Duration { get; set; }
         [JsonProperty("short_byline")]
-        public virtual StringValue2 ChannelTitle { get; set; }
+        public virtual RunsText ChannelTitle { get; set; }
         [JsonProperty("view_count")]
-        public virtual StringValue2 ViewCount { get; set; }
+        public virtual RunsText ViewCount { get; set; }
         [JsonProperty("video_count_short")]
-        public virtual StringValue2 VideoCountInPlaylist { get; set; }
+        public virtual RunsText VideoCountInPlaylist { get; set; }
         [JsonProperty("playlist_id")]
         public virtual string PlaylistId { get; set; }
 
