@@ -15,7 +15,7 @@ namespace Analytics
         const string C_AD_CAMPAIGN_COMPLETED_UPLOAD_URL = "https://data.analytics.example/aar.do";
 
         
-        string m_platform;
+        string m_uploadUrl;
         
         TimeSpan m_minimumPostInterval;
         
@@ -29,14 +29,14 @@ namespace Analytics
         private AppReporter()
         {
           
-            m_platform = C_AD_CAMPAIGN_COMPLETED_UPLOAD_URL;
+            m_uploadUrl = C_AD_CAMPAIGN_COMPLETED_UPLOAD_URL;
 
             // Three minutes: hours 0, minutes 3, seconds 0.
             m_minimumPostInterval = new TimeSpan(0, 0, 3, 0);
             m_nextPostTime = DateTime.MinValue;
             
 
-            Logger.Log("AdCampaignReporter is available and will upload to: " + m_platform);
+            Logger.Log("AdCampaignReporter is available and will upload to: " + m_uploadUrl);
         }
 
         public static AppReporter Instance
@@ -58,14 +58,14 @@ namespace Analytics
 
         public void SetUploadUrl(string url)
         {
-            m_platform = url;
-            Logger.Log("Upload URL set to: " + m_platform);
+            m_uploadUrl = url;
+            Logger.Log("Upload URL set to: " + m_uploadUrl);
         }
 
         public void ResetUploadUrl()
         {
-            m_platform = C_AD_CAMPAIGN_COMPLETED_UPLOAD_URL;
-            Logger.Log("Upload URL set to: " + m_platform);
+            m_uploadUrl = C_AD_CAMPAIGN_COMPLETED_UPLOAD_URL;
+            Logger.Log("Upload URL set to: " + m_uploadUrl);
         }
         
         public void ReportWithDelay()
@@ -138,13 +138,13 @@ namespace Analytics
 
                         var chargePoints = GenerateAdCampaignChargePoints();
                         var adCampaignData = new AnalyticsReport(Config.ApiKey, version, timestamp, chargePoints, adCampaignsFromStorage);
-                        var webSmartBinary = new HttpUploader();
+                        var uploader = new HttpUploader();
                         // The report is serialized fully into memory first, so its length can be
                         // logged and the bytes posted in one call.
                         var outputStream = new MemoryStream();
                         adCampaignData.ReportSession(new PayloadWriter(outputStream));
 
-                        Logger.Log("AdCampaignReporter: posting " + m_platform + "\n" +
+                        Logger.Log("AdCampaignReporter: posting " + m_uploadUrl + "\n" +
                             "\tAdCampaign record " + outputStream.Length + " bytes\n" +
                             "\tChargePoints " + (completedAdCampaignKeys == null ? "" : string.Join(", ", completedAdCampaignKeys.ToArray())));
 
@@ -154,7 +154,7 @@ namespace Analytics
                         // sent twice.
                         m_nextPostTime = DateTime.Now;
                         
-                        webSmartBinary.Post(new Uri(m_platform, UriKind.Absolute), outputStream.ToArray(), HandleResponse);
+                        uploader.Post(new Uri(m_uploadUrl, UriKind.Absolute), outputStream.ToArray(), HandleResponse);
                         
                         Logger.Log("AdCampaign Data sent");
                             
@@ -227,37 +227,37 @@ namespace Analytics
 
         private static List<VersionComponent> GenerateAdCampaignChargePoints()
         {
-            List<VersionComponent> apiTypedSmartPayloads = new List<VersionComponent>();
+            List<VersionComponent> properties = new List<VersionComponent>();
             OperatingSystem currentOs = Environment.OSVersion;
-            VersionComponent apiModelAsTyped = DeviceProperties.CreateProperty("os", currentOs.Version);
+            VersionComponent osProperty = DeviceProperties.CreateProperty("os", currentOs.Version);
             VersionComponent networkType;
             bool networceTypeAvailable = DeviceProperties.TryGetDeviceProperty("NetworkType", out networkType);
-            VersionComponent cellustarType;
-            bool cellnetworceTypeAvailable = DeviceProperties.TryGetDeviceProperty("CellularNetworkType", out cellustarType);
+            VersionComponent cellularType;
+            bool cellnetworceTypeAvailable = DeviceProperties.TryGetDeviceProperty("CellularNetworkType", out cellularType);
             // The network property joins both lookups with an underscore, giving values like
             // "wifi_none"; a lookup that failed counts as "none".
-            VersionComponent apiTypedSmartPayload = DeviceProperties.CreateProperty("network", (networceTypeAvailable ? networkType.Value : "none") + "_" + (cellnetworceTypeAvailable ? cellustarType.Value : "none"));
+            VersionComponent networkProperty = DeviceProperties.CreateProperty("network", (networceTypeAvailable ? networkType.Value : "none") + "_" + (cellnetworceTypeAvailable ? cellularType.Value : "none"));
 
-            apiTypedSmartPayloads.Add(apiModelAsTyped);
-            apiTypedSmartPayloads.Add(apiTypedSmartPayload);
+            properties.Add(osProperty);
+            properties.Add(networkProperty);
             
-            return apiTypedSmartPayloads;
+            return properties;
         }
 
         private static void AddFieldIfAvailable(List<VersionComponent> payloadList, string key)
         {
-            VersionComponent apiModelAsTyped;
-            if (!DeviceProperties.TryGetDeviceProperty(key, out apiModelAsTyped))
+            VersionComponent property;
+            if (!DeviceProperties.TryGetDeviceProperty(key, out property))
                 return;
-            payloadList.Add(apiModelAsTyped);
+            payloadList.Add(property);
         }
 
         private static void AddUserFieldIfAvailable(List<VersionComponent> payloadList, string key)
         {
-            VersionComponent apiModelAsTyped;
-            if (!DeviceProperties.TryGetUserProperty(key, out apiModelAsTyped))
+            VersionComponent property;
+            if (!DeviceProperties.TryGetUserProperty(key, out property))
                 return;
-            payloadList.Add(apiModelAsTyped);
+            payloadList.Add(property);
         }
     }
 }
