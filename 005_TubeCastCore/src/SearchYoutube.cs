@@ -182,7 +182,7 @@ namespace TubeCastCore
                 }
             }
 
-            string ChannelTitle = (this.Title != null) ? this.Title.Values[0].Value : null;
+            string channelTitle = (this.Title != null) ? this.Title.Values[0].Value : null;
             if (this.EndPoint != null)
             {
                 // A "/user/name" url replaces the display title with the user name, so
@@ -190,7 +190,7 @@ namespace TubeCastCore
                 Match match = new Regex("/user/(.+)").Match(this.EndPoint.Url);
                 if (match != null && match.Success)
                 {
-                    ChannelTitle = match.Groups[1].Value;
+                    channelTitle = match.Groups[1].Value;
                 }
             }
 
@@ -209,7 +209,7 @@ namespace TubeCastCore
                 ContentDetails = videoContentDetail,
                 Snippet = new SearchResultSnippet
                 {
-                    ChannelTitle = ChannelTitle,
+                    ChannelTitle = channelTitle,
                     ChannelId = ChannelId,
                     Title = (this.Title != null) ? this.Title.Values[0].Value : null,
                     Description = null,
