@@ -163,9 +163,9 @@ namespace Analytics
             }
         }
 
-        public static T Deserialize<T>(byte[] stream) where T : ISessionSink
+        public static T Deserialize<T>(byte[] data) where T : ISessionSink
         {
-            using (var mem = new MemoryStream(stream))
+            using (var mem = new MemoryStream(data))
             {
                 return GetFromStream<T>(mem);
             }

@@ -55,11 +55,11 @@ namespace Analytics
             return null;
         }
 
-        public static void EndSession(Session evt)
+        public static void EndSession(Session session)
         {
-            evt.EndTime = DateTime.Now;
+            session.EndTime = DateTime.Now;
             // The session title doubles as the file name inside the cache directory.
-            IsolatedStorageHelper.SaveObject(Config.CACHEDEVENTSNAME, evt.sessionTitle, evt );
+            IsolatedStorageHelper.SaveObject(Config.CACHEDEVENTSNAME, session.sessionTitle, session );
             // Trimming runs after the save so the newly written session is counted against the
             // limit.
             clearOldestFile();
