@@ -51,10 +51,9 @@ namespace TubeCastCore
                         await response.Content.LoadIntoBufferAsync();
                         // The buffered body is read back as a stream and wrapped so callers read
                         // decoded bytes from the new content.
-                        var contentEx = new HttpGZipContent(await response.Content.ReadAsStreamAsync());
                         // Replacing Content gives the response a new content object, and that
                         // object owns the wrapped stream.
-                        response.Content = contentEx;
+                        response.Content = new HttpGZipContent(await response.Content.ReadAsStreamAsync());
                     }
                     return response;
                 }
