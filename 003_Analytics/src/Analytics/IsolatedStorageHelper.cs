@@ -156,8 +156,7 @@ namespace Analytics
                     {
                         // The cast to int limits a single read to files under 2 GB, which is far
                         // above any session file.
-                        byte[] data = reader.ReadBytes((int)isoStream.Length);
-                        return data;
+                        return reader.ReadBytes((int)isoStream.Length);
                     }
                 }
             }
