@@ -28,7 +28,7 @@ namespace TubeCastCore
     /// </summary>
     public partial class YoutubeHelper : IDisposable
     {
-        #region WebKeepAliveSocket
+        #region GZip HTTP client
 
         public class HttpGZipClientHandler : HttpClientHandler
         {
