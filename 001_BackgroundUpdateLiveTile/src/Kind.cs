@@ -1,6 +1,3 @@
-using System.Net.Http;
-
-
 namespace BackgroundUpdateLiveTile
 {
     /// <summary>

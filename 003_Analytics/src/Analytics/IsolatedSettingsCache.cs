@@ -1,4 +1,3 @@
-using Analytics;
 using System;
 using System.Collections.Generic;
 using System.IO.IsolatedStorage;
