@@ -88,27 +88,27 @@ namespace TubeCastCore
                         thumbnail.Url = mediaThumbnail.Url;
                         thumbnail.Width = mediaThumbnail.Width;
                         thumbnail.Height = mediaThumbnail.Height;
-                        string str = mediaThumbnail.Name;
+                        string name = mediaThumbnail.Name;
                         // Names are matched exactly and are case-sensitive. An unknown name falls
                         // through to Default, so the last unknown or "default" entry in the list
                         // wins.
-                        if (str == "default")
+                        if (name == "default")
                         {
                             thumbnailDetail.Default = thumbnail;
                         }
-                        else if (str == "mqdefault")
+                        else if (name == "mqdefault")
                         {
                             thumbnailDetail.Medium = thumbnail;
                         }
-                        else if (str == "hqdefault")
+                        else if (name == "hqdefault")
                         {
                             thumbnailDetail.High = thumbnail;
                         }
-                        else if (str == "sqdefault")
+                        else if (name == "sqdefault")
                         {
                             thumbnailDetail.Standard = thumbnail;
                         }
-                        else if (str == "maxdefault")
+                        else if (name == "maxdefault")
                         {
                             thumbnailDetail.Maxres = thumbnail;
                         }
@@ -221,24 +221,24 @@ namespace TubeCastCore
                         thumbnail.Url = mediaThumbnail.Url;
                         thumbnail.Width = mediaThumbnail.Width;
                         thumbnail.Height = mediaThumbnail.Height;
-                        string str = mediaThumbnail.Name;
-                        if (str == "default")
+                        string name = mediaThumbnail.Name;
+                        if (name == "default")
                         {
                             thumbnailDetail.Default = thumbnail;
                         }
-                        else if (str == "mqdefault")
+                        else if (name == "mqdefault")
                         {
                             thumbnailDetail.Medium = thumbnail;
                         }
-                        else if (str == "hqdefault")
+                        else if (name == "hqdefault")
                         {
                             thumbnailDetail.High = thumbnail;
                         }
-                        else if (str == "sqdefault")
+                        else if (name == "sqdefault")
                         {
                             thumbnailDetail.Standard = thumbnail;
                         }
-                        else if (str == "maxdefault")
+                        else if (name == "maxdefault")
                         {
                             thumbnailDetail.Maxres = thumbnail;
                         }
@@ -319,24 +319,24 @@ namespace TubeCastCore
                         thumbnail.Url = mediaThumbnail.Url;
                         thumbnail.Width = mediaThumbnail.Width;
                         thumbnail.Height = mediaThumbnail.Height;
-                        string str = mediaThumbnail.Name;
-                        if (str == "default")
+                        string name = mediaThumbnail.Name;
+                        if (name == "default")
                         {
                             thumbnailDetail.Default = thumbnail;
                         }
-                        else if (str == "mqdefault")
+                        else if (name == "mqdefault")
                         {
                             thumbnailDetail.Medium = thumbnail;
                         }
-                        else if (str == "hqdefault")
+                        else if (name == "hqdefault")
                         {
                             thumbnailDetail.High = thumbnail;
                         }
-                        else if (str == "sqdefault")
+                        else if (name == "sqdefault")
                         {
                             thumbnailDetail.Standard = thumbnail;
                         }
-                        else if (str == "maxdefault")
+                        else if (name == "maxdefault")
                         {
                             thumbnailDetail.Maxres = thumbnail;
                         }
@@ -417,24 +417,24 @@ namespace TubeCastCore
                         thumbnail.Url = mediaThumbnail.Url;
                         thumbnail.Width = mediaThumbnail.Width;
                         thumbnail.Height = mediaThumbnail.Height;
-                        string str = mediaThumbnail.Name;
-                        if (str == "default")
+                        string name = mediaThumbnail.Name;
+                        if (name == "default")
                         {
                             thumbnailDetail.Default = thumbnail;
                         }
-                        else if (str == "mqdefault")
+                        else if (name == "mqdefault")
                         {
                             thumbnailDetail.Medium = thumbnail;
                         }
-                        else if (str == "hqdefault")
+                        else if (name == "hqdefault")
                         {
                             thumbnailDetail.High = thumbnail;
                         }
-                        else if (str == "sqdefault")
+                        else if (name == "sqdefault")
                         {
                             thumbnailDetail.Standard = thumbnail;
                         }
-                        else if (str == "maxdefault")
+                        else if (name == "maxdefault")
                         {
                             thumbnailDetail.Maxres = thumbnail;
                         }

@@ -93,24 +93,24 @@ namespace TubeCastCore
                     thumbnail.Url = mediaThumbnail.Url;
                     thumbnail.Width = mediaThumbnail.Width;
                     thumbnail.Height = mediaThumbnail.Height;
-                    string str = mediaThumbnail.Name;
-                    if (str == "default")
+                    string name = mediaThumbnail.Name;
+                    if (name == "default")
                     {
                         thumbnailDetail.Default = thumbnail;
                     }
-                    else if (str == "mqdefault")
+                    else if (name == "mqdefault")
                     {
                         thumbnailDetail.Medium = thumbnail;
                     }
-                    else if (str == "hqdefault")
+                    else if (name == "hqdefault")
                     {
                         thumbnailDetail.High = thumbnail;
                     }
-                    else if (str == "sqdefault")
+                    else if (name == "sqdefault")
                     {
                         thumbnailDetail.Standard = thumbnail;
                     }
-                    else if (str == "maxdefault")
+                    else if (name == "maxdefault")
                     {
                         thumbnailDetail.Maxres = thumbnail;
                     }
