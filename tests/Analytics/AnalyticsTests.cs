@@ -95,9 +95,9 @@ namespace Tests.Analytics
             var property = new VersionComponent { Name = "network", Value = null };
             var report = new AnalyticsReport(Key, "1.2.3", DateTime.MinValue, new List<VersionComponent> { property }, new List<Session> { session });
             var stream = new MemoryStream();
-            report.ReportSession(new PayloadWriter(stream));
+            report.WriteTo(new PayloadWriter(stream));
             var read = new AnalyticsReport();
-            read.ReportError(new ErrorReport(new MemoryStream(stream.ToArray())));
+            read.ReadFrom(new ErrorReport(new MemoryStream(stream.ToArray())));
 
             Assert.Equal(session.StartTime, report.SessionTimeStamp);
             Assert.Equal(report.TimeStamp, read.TimeStamp);
@@ -150,14 +150,14 @@ namespace Tests.Analytics
         static byte[] Report(Session session)
         {
             var stream = new MemoryStream();
-            new AnalyticsReport(Key, "1.2.3", DateTime.Now, new List<VersionComponent>(), new List<Session> { session }).ReportSession(new PayloadWriter(stream));
+            new AnalyticsReport(Key, "1.2.3", DateTime.Now, new List<VersionComponent>(), new List<Session> { session }).WriteTo(new PayloadWriter(stream));
             return stream.ToArray();
         }
 
         static AnalyticsReport Read(AnalyticsPost post)
         {
             var report = new AnalyticsReport();
-            report.ReportError(new ErrorReport(new MemoryStream(post.Body)));
+            report.ReadFrom(new ErrorReport(new MemoryStream(post.Body)));
             return report;
         }
 

@@ -24,7 +24,7 @@ namespace Analytics
 		private System.Collections.Generic.List<Session> sessions;
 
 		/// <summary>
-		/// Leaves both lists empty and non-null so ReportError can fill an instance created without
+		/// Leaves both lists empty and non-null so ReadFrom can fill an instance created without
 		/// arguments.
 		/// </summary>
 		public AnalyticsReport()
@@ -210,11 +210,11 @@ namespace Analytics
 		}
 
 		/// <summary>
-		/// Reads fields in exactly the order ReportSession writes them; the six leading header
+		/// Reads fields in exactly the order WriteTo writes them; the six leading header
 		/// values and the value before ReportId are read and discarded, so any change to the write
 		/// order must be mirrored here or every later field is misread.
 		/// </summary>
-		public void ReportError(ErrorReport reader)
+		public void ReadFrom(ErrorReport reader)
 		{
 			Logger.Log(LocalizedText.GetString(974));
 			reader.ReadUInt16();
@@ -237,9 +237,9 @@ namespace Analytics
 
 		/// <summary>
 		/// Writes the fixed header first, then the report fields; the field order is the wire
-		/// format that ReportError depends on.
+		/// format that ReadFrom depends on.
 		/// </summary>
-		public void ReportSession(PayloadWriter writer)
+		public void WriteTo(PayloadWriter writer)
 		{
 			Logger.Log(LocalizedText.GetString(1072));
 			writer.Write(ProtocolVersion);

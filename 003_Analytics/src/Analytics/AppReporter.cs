@@ -142,7 +142,7 @@ namespace Analytics
                         // The report is serialized fully into memory first, so its length can be
                         // logged and the bytes posted in one call.
                         var outputStream = new MemoryStream();
-                        adCampaignData.ReportSession(new PayloadWriter(outputStream));
+                        adCampaignData.WriteTo(new PayloadWriter(outputStream));
 
                         Logger.Log("AdCampaignReporter: posting " + m_uploadUrl + "\n" +
                             "\tAdCampaign record " + outputStream.Length + " bytes\n" +

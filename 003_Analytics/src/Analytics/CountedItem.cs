@@ -28,16 +28,16 @@ namespace Analytics
         #endregion
 
         /// <summary>
-        /// Read order must match ReportSession, or every record after this one is read from the
+        /// Read order must match WriteTo, or every record after this one is read from the
         /// wrong position.
         /// </summary>
-        public void ReportError(ErrorReport binaryReader)
+        public void ReadFrom(ErrorReport binaryReader)
         {
             Name = binaryReader.ReadString();
             Count = binaryReader.ReadInt();
         }
 
-        public void ReportSession(PayloadWriter binaryWriter)
+        public void WriteTo(PayloadWriter binaryWriter)
         {
             binaryWriter.Write(Name);
             binaryWriter.Write(Count);

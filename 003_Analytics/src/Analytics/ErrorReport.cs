@@ -48,7 +48,7 @@ namespace Analytics
             for (int i = 0; i < count; i++)
             {
                 var item = new T();
-                item.ReportError(this);
+                item.ReadFrom(this);
                 list.Add(item);
             }
             return list;

@@ -19,15 +19,15 @@ namespace Analytics
         }
 
         /// <summary>
-        /// Reads the two strings in the same order ReportSession writes them.
+        /// Reads the two strings in the same order WriteTo writes them.
         /// </summary>
-        public void ReportError(ErrorReport binaryReader)
+        public void ReadFrom(ErrorReport binaryReader)
         {
             Name = binaryReader.ReadString();
             Value = binaryReader.ReadString();
         }
 
-        public void ReportSession(PayloadWriter binaryWriter)
+        public void WriteTo(PayloadWriter binaryWriter)
         {
             binaryWriter.Write(Name);
             binaryWriter.Write(Value);

@@ -48,14 +48,14 @@ namespace Analytics
         /// Two doubles then a float, as written; changing a type or the order shifts every later
         /// field in the report.
         /// </summary>
-        public void ReportError(ErrorReport binaryReader)
+        public void ReadFrom(ErrorReport binaryReader)
         {
             Latitude = binaryReader.ReadDouble();
             Longitude = binaryReader.ReadDouble();
             Accuracy = binaryReader.ReadFloat();
         }
 
-        public void ReportSession(PayloadWriter binaryWriter)
+        public void WriteTo(PayloadWriter binaryWriter)
         {
             binaryWriter.Write(Latitude);
             binaryWriter.Write(Longitude);

@@ -1,12 +1,12 @@
 namespace Analytics
 {
 	/// <summary>
-	/// Receives finished session payloads and error reports.
+	/// A record that reads itself from the binary payload and writes itself to it.
 	/// </summary>
 	internal interface ISessionSink
 	{
-		void ReportError(ErrorReport report);
+		void ReadFrom(ErrorReport reader);
 
-		void ReportSession(PayloadWriter writer);
+		void WriteTo(PayloadWriter writer);
 	}
 }

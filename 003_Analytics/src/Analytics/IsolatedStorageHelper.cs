@@ -184,7 +184,7 @@ namespace Analytics
                 // Activator.CreateInstance requires T to have a public parameterless constructor;
                 // a missing one is caught below like any other failure.
                 T obj = Activator.CreateInstance<T>();
-                obj.ReportError(new ErrorReport(stream));
+                obj.ReadFrom(new ErrorReport(stream));
                 return obj;
             }
             catch (Exception e)
@@ -226,7 +226,7 @@ namespace Analytics
                     var buffer = new MemoryStream();
                     try
                     {
-                        data.ReportSession(new PayloadWriter(buffer));
+                        data.WriteTo(new PayloadWriter(buffer));
                     }
                     catch (Exception e)
                     {

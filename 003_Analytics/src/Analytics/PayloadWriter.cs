@@ -34,7 +34,7 @@ namespace Analytics
             if (list == null)
                 return;
             foreach (var item in list)
-                item.ReportSession(this);
+                item.WriteTo(this);
         }
     }
 }

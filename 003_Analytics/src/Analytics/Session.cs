@@ -42,7 +42,7 @@ namespace Analytics
         public int PageViews { get; set; }
         #endregion
 
-        public void ReportError(ErrorReport binaryReader)
+        public void ReadFrom(ErrorReport binaryReader)
         {
             Id = binaryReader.ReadString();
             StartTime = binaryReader.ReadDateTime();
@@ -53,7 +53,7 @@ namespace Analytics
             PageViews = binaryReader.ReadInt();
         }
 
-        public void ReportSession(PayloadWriter binaryWriter)
+        public void WriteTo(PayloadWriter binaryWriter)
         {
             binaryWriter.Write(Id);
             binaryWriter.WriteDateTime(StartTime);

@@ -67,7 +67,7 @@ namespace Analytics
                 }
             }
         }
-        public void ReportError(ErrorReport binaryReader)
+        public void ReadFrom(ErrorReport binaryReader)
         {
             EventName = binaryReader.ReadString();
             Parameters = binaryReader.ReadList<EventParameter>();
@@ -80,11 +80,11 @@ namespace Analytics
             EndTime = StartTime.ToUniversalTime().Add(TimeSpan.FromMilliseconds(binaryReader.ReadLong())).ToLocalTime();
         }
 
-        public void ReportSession(PayloadWriter binaryWriter)
+        public void WriteTo(PayloadWriter binaryWriter)
         {
             binaryWriter.Write(EventName);
             binaryWriter.WriteList<EventParameter>(Parameters);
-            // Fields must stay in the order ReportError reads them.
+            // Fields must stay in the order ReadFrom reads them.
             binaryWriter.Write((long)StartTime.ToUniversalTime().Subtract(SessionStartTime.ToUniversalTime()).TotalMilliseconds);
             binaryWriter.Write((long)EndTime.ToUniversalTime().Subtract(StartTime.ToUniversalTime()).TotalMilliseconds);
         }

@@ -30,15 +30,15 @@ namespace Analytics
         #endregion
 
         /// <summary>
-        /// Reads Name then Value, matching the write order in ReportSession.
+        /// Reads Name then Value, matching the write order in WriteTo.
         /// </summary>
-        public void ReportError(ErrorReport binaryReader)
+        public void ReadFrom(ErrorReport binaryReader)
         {
             Name = binaryReader.ReadString();
             Value = binaryReader.ReadString();
         }
 
-        public void ReportSession(PayloadWriter binaryWriter)
+        public void WriteTo(PayloadWriter binaryWriter)
         {
             binaryWriter.Write(Name);
             binaryWriter.Write(Value);
