@@ -645,7 +645,7 @@ namespace TubecastUI
                     FrameworkElement rootGrid = VisualTreeHelper.GetChild(Application.Current.RootVisual, 0) as FrameworkElement;
                     var transition = t.GetTransition(rootGrid);
                     EventHandler handler = null;
-                    handler = (param0, param1) =>
+                    handler = (vSender, vArgs) =>
                     {
                         // The handler stops the animation, removes the projection and unsubscribes
                         // itself, so each turn leaves no projection or handler behind on the root
